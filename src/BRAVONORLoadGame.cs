@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BRAVONORLoadGame : SplashScreenController {
+
+	public override void LoadMainMenu () {
+		LevelLoader.LoadMainMenu ();
+	}
+}

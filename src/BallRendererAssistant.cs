@@ -1,0 +1,7 @@
+public class BallRendererAssistant : MarbleAtlas
+{
+  void Start()
+  {
+    Setup(40, false, false);
+  }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+
+public class JarTopper : MonoBehaviour
+{
+	public float Y = 2.0f;// Default height for the plus, may be passed as a parameter from other scripts.
+	
+	/// <summary>
+	/// Tops up the jar by releasing any ball in the jar higher than the provided height
+	/// </summary>
+	public static void TopTheJar(float Y)
+	{
+		BallDescriptor[] bds1 = GameObject.FindObjectsOfType<BallDescriptor>();
+
+		BallRenderer br = GameObject.FindObjectOfType<BallRenderer>();
+
+		foreach( BallDescriptor Bd in bds1)
+		{
+			if (Bd.gameObject.layer == 0 )
+			{
+				if (Bd.transform.position.y > Y)
+				{
+					br.FreeBall(Bd);
+				}
+			}
+		}
+	}
+
+	void Update()
+	{
+		TopTheJar(Y);
+	}
+}
