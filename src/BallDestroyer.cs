@@ -31,7 +31,7 @@ public class BallDestroyer : MonoBehaviour
                     ScoreChing scoreText = go.GetComponent(typeof(ScoreChing)) as ScoreChing;
                     if( scoreText)
                     {
-                        if((scoreDropText && GameState.Instance.PlayMode == GameState.GamePlayMode.ClassicMode) || (scoreDropText && GameState.Instance.PlayMode == GameState.GamePlayMode.Race))
+                        if((scoreDropText && GameState.Instance.PlayMode == GameState.GamePlayMode.Elimination) || (scoreDropText && GameState.Instance.PlayMode == GameState.GamePlayMode.Race))
                         {
                             scoreText.SetScore(100, 1);
                         }

@@ -134,7 +134,7 @@ public class GameSaver {
         SaveData(tempData, state);
     }
     
-	public void SaveData(string data , State state)
+	public void SaveData(string data , State state = State.LocalOnly)
     {
         if( saveGame != null)
         {

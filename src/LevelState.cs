@@ -586,7 +586,7 @@ public class LevelState : MonoBehaviour {
 		}
     }
 
-    public void AddTimedEvent(float timeFromNow, EventCallback callback, object data)
+    public void AddTimedEvent(float timeFromNow, EventCallback callback, object data = null)
     {
         eventList.AddTimedEvent(timeFromNow, callback, data);
     }

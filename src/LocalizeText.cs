@@ -121,7 +121,7 @@ public class LocalizeText : CCText
     /// </summary>
     /// <param name="ID">ID.</param>
     /// <param name="newContextID">New context identifier.</param>
-    public void SetTextID(string ID, string newContextID)
+    public void SetTextID(string ID, string newContextID = null)
     {
         this.textID = ID;
         this.contextID = newContextID;

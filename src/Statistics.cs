@@ -66,7 +66,7 @@ public class Statistics
 		statsDB.AddFloatEntry( name, val );
 	}
 
-	public int GetIntStat( string name, int def )
+	public int GetIntStat( string name, int def = 0 )
 	{
 		if ( statsDB == null )
 			return def;

@@ -122,7 +122,7 @@ public class Utils
         }
     }
 
-    public static string FormatTime(int seconds, bool forceHours, bool forceMinutes)
+    public static string FormatTime(int seconds, bool forceHours = false, bool forceMinutes = false)
     {
         int hours = seconds / (60 * 60);
         seconds -= hours * 60 * 60;
@@ -608,7 +608,7 @@ public class Utils
         }
     }
 
-    public static void SetObjectActive(GameObject obj, bool state, bool children)
+    public static void SetObjectActive(GameObject obj, bool state, bool children = false)
     {
         if (obj == null)
             return;
@@ -647,7 +647,7 @@ public class Utils
         return obj;
     }
 
-    public static void SetAlphaColor(GameObject obj, float alpha, bool children)
+    public static void SetAlphaColor(GameObject obj, float alpha, bool children = true)
     {
         if (obj == null)
             return;
