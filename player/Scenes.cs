@@ -7,11 +7,11 @@ public static class Scenes
 
     public static void Register()
     {
-        Engine.RegisterScene("splash", () => { });
-        Engine.RegisterScene("mainmenu", () => { });
-        Engine.RegisterScene("newgame", () => { });
-        Engine.RegisterScene("map 1", () => { });
-        Engine.RegisterScene("simplebowl", () => { });
-        Engine.RegisterScene("EndGame", () => { });
+        Engine.RegisterScene("splash", SplashScene.Build);
+        Engine.RegisterScene("mainmenu", MainMenuScene.Build);
+        Engine.RegisterScene("newgame", NewGameScene.Build);
+        Engine.RegisterScene("map 1", MapScene.Build);
+        Engine.RegisterScene("simplebowl", LevelScene.Build);
+        Engine.RegisterScene("EndGame", EndGameScene.Build);
     }
 }

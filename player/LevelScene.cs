@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// The objects of the scene, as the editor holds them.
+public static class LevelScene
+{
+    public static void Build()
+    {
+    }
+}

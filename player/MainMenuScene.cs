@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// The objects of the scene, as the editor holds them.
+public static class MainMenuScene
+{
+    public static void Build()
+    {
+    }
+}
