@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DataTests
+    {
+        internal static void FreshEngine()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "rules_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Engine.Reset(folder);
+        }
+
+        // The level database's text, as the boot object's GameDB.defaultDB holds it (LevelDatabase is internal to Game).
+        internal static string LevelDatabaseText()
+        {
+            Database db = LevelDatabase.DB;
+            return db.ToString();
+        }
+
+        // A GameDB on a fresh engine, its defaultDB set before it wakes, as in the first scene.
+        internal static GameDB NewGameDB()
+        {
+            FreshEngine();
+            GameObject go = new GameObject("GameDB");
+            go.SetActive(false);
+            GameDB gameDB = go.AddComponent<GameDB>();
+            gameDB.defaultDB = new TextAsset(LevelDatabaseText());
+            go.SetActive(true);
+            return gameDB;
+        }
+
+        private static readonly object[][] Values =
+        {
+            new object[] { "Coins", int.MinValue }, new object[] { "NextLevel", int.MaxValue },
+            new object[] { "Volume", 0.1f }, new object[] { "Third", 1f / 3 }, new object[] { "Tiny", float.Epsilon },
+            new object[] { "Huge", -float.MaxValue }, new object[] { "Sound", true }, new object[] { "Music", false },
+            new object[] { "Quote", "say \"hi\" \\o/\nline 2\r\n\ttab \u00fc \u65e5\u672c \ud83d\ude00 \u0001" },
+            new object[] { "Empty", "" }, new object[] { "Nothing", null }, new object[] { "my key \"x\"", "spaced name" },
+        };
+
+        private static void Fill(Database db)
+        {
+            foreach (object[] v in Values)
+            {
+                if (v[1] is int) db.SetIntValue((string)v[0], (int)v[1]);
+                else if (v[1] is float) db.SetFloatValue((string)v[0], (float)v[1]);
+                else if (v[1] is bool) db.SetBoolValue((string)v[0], (bool)v[1]);
+                else db.SetStringValue((string)v[0], (string)v[1]);
+            }
+        }
+
+        private static void Check(Database db)
+        {
+            foreach (object[] v in Values)
+            {
+                string key = (string)v[0];
+                if (v[1] is int)
+                {
+                    Assert.True(db.HasInt(key) && !db.HasFloat(key), key);
+                    Assert.Equal((int)v[1], db.GetIntValue(key, 0));
+                }
+                else if (v[1] is float)
+                {
+                    Assert.True(db.HasFloat(key), key);
+                    Assert.Equal((float)v[1], db.GetFloatValue(key, 0));
+                }
+                else if (v[1] is bool)
+                {
+                    Assert.True(db.HasBool(key), key);
+                    Assert.Equal((bool)v[1], db.GetBoolValue(key, !(bool)v[1]));
+                }
+                else
+                {
+                    Assert.True(db.HasString(key), key);
+                    Assert.Equal((string)v[1], db.GetStringValue(key, "default"));
+                }
+            }
+        }
+
+        [Fact]
+        public void SaveTextReadsBackTheSameValuesAndSubDatabases()
+        {
+            Database save = new Database();
+            Fill(save);
+            Fill(save.CreateSubDB("UserData"));
+            Fill(save.GetSubDB("UserData").CreateSubDB("koi level1 {x}"));
+            save.CreateSubDB("Stats");
+
+            foreach (string text in new[] { save.ToString(1024 * 5), save.ToString(16, false) })
+            {
+                Database read = new Database();
+                read.LoadDatabase(text);
+                Assert.False(read.IsDirty);
+                Check(read);
+                Assert.Equal(2, read.NumSubDB);
+                Check(read.GetSubDB("userdata"));
+                Database nested = read.GetSubDB("USERDATA/Koi Level1 {X}");
+                Check(nested);
+                Assert.Equal("UserData/koi level1 {x}", nested.Path);
+                Assert.Equal("Stats", read.GetSubDB(1).Name);
+                Assert.Equal(text, read.ToString(1024, text.Contains("\n")));
+            }
+        }
+
+        [Fact]
+        public void LevelDatabaseHoldsTwelvePuzzlesOfSixLevels()
+        {
+            GameDB gameDB = NewGameDB();
+            Assert.Equal(12, gameDB.NumPuzzles);
+            Assert.Equal("koi", gameDB.GetPuzzleName(0), StringComparer.OrdinalIgnoreCase);
+
+            Database master = new Database();
+            DatabaseLoader.LoadDatabase(master, gameDB.defaultDB.text);
+            Database levels = master.GetSubDB("Levels");
+            for (int p = 0; p < levels.NumSubDB; p++)
+            {
+                Database puzzle = levels.GetSubDB(p);
+                Assert.Equal(6, puzzle.NumSubDB);
+                for (int l = 0; l < 6; l++)
+                {
+                    Database level = puzzle.GetSubDB(l);
+                    Assert.InRange(level.GetIntValue("BallTypes", 0), 5, 9);
+                    Assert.InRange(level.GetIntValue("Time", 0), 60, 1800);
+                }
+            }
+            Assert.Equal(5, master.GetSubDB("Levels/Koi/Level1").GetIntValue("BallTypes", 0));
+            Assert.Equal(180, master.GetSubDB("LEVELS/koi/level1").GetIntValue("TIME", 0));
+            Assert.Equal(6, master.GetSubDB("Levels/Koi/Level3").GetIntValue("balltypes", 0));
+            Assert.Equal(9, master.GetSubDB("Levels/Temple/Level6").GetIntValue("BallTypes", 0));
+            Assert.Equal(1350, master.GetSubDB("Levels/Temple/Level6").GetIntValue("Time", 0));
+            Assert.Equal(1.0f, master.GetSubDB("Levels/Koi/Level4").GetFloatValue("StartDelay", 0));
+            Assert.True(master.GetSubDB("Levels/Koi/Level6").GetBoolValue("Milestone", false));
+        }
+
+        [Fact]
+        public void FormatterAsksTheCustomParserFirstThenTheAddedOnesInOrder()
+        {
+            StringFormatter.Instance.AddStringParser((ref string key) => key == "%rulesFirst%" ? "1st" : key == "%rulesShared%" ? "added" : null);
+            StringFormatter.Instance.AddStringParser((ref string key) => key == "%rulesFirst%" ? "late" : key == "%rulesSecond%" ? "2nd" : null);
+
+            string text = StringFormatter.Instance.FormatString("a %rulesFirst% b %rulesSecond% c %rulesShared% d %rulesCustom% e %rulesNone% f 100% g",
+                (ref string key) => key == "%rulesShared%" ? "custom" : key == "%rulesCustom%" ? "C" : null);
+
+            Assert.Equal("a 1st b 2nd c custom d C e %rulesNone% f 100% g", text);
+        }
+
+        [Fact]
+        public void IntervalRunsOutForwardAndWhenLooping()
+        {
+            FreshEngine();
+            Timers.Interval forward = new Timers.Interval(1.0f);
+            Timers.Interval looping = new Timers.Interval(1.0f);
+            looping.SetTimerDirection(Timers.TimeDirection.LoopForward);
+            forward.StartTimer();
+            looping.StartTimer();
+
+            Engine.RunSeconds(0.5f);
+            Assert.Equal(0.5, forward.T, 2);
+            Assert.Equal(0.5, looping.T, 2);
+            Assert.False(forward.IsDone);
+            Assert.False(looping.IsDone);
+
+            Engine.RunSeconds(0.76f);
+            Assert.Equal(1.0, forward.T, 3);
+            Assert.True(forward.IsDone);
+            Assert.Equal(0.26, looping.T, 2);
+            Assert.True(looping.IsDone);
+        }
+    }
+}
