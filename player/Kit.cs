@@ -59,8 +59,11 @@ public static class Kit
         go.layer = layer;
         go.AddComponent<MeshFilter>();
         go.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+        // The ID is in place before the text wakes, as the editor's value is
+        go.SetActive(false);
         LocalizeText text = go.AddComponent<LocalizeText>();
         text.textID = textID;
+        go.SetActive(true);
         return text;
     }
 

@@ -74,9 +74,12 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c)) found.Add(c);
+                    if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             }
-            return found.ToArray();
+            // An array of the type asked for, as Unity returns it (callers cast it)
+            Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
