@@ -161,7 +161,8 @@ public class PlayerHost
         text.AppendLine("scene " + Application.loadedLevelName);
         foreach (GameObject obj in Engine.AllGameObjects())
         {
-            if (!obj.activeInHierarchy)
+            Renderer renderer = obj.GetComponent<Renderer>();
+            if (!obj.activeInHierarchy || (renderer != null && !renderer.enabled))
                 continue;
             string shown = null;
             CCText cc = obj.GetComponent<CCText>();

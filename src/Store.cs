@@ -112,15 +112,18 @@ public class Store
 			return;
 		}
 
-		string reason;
-		if (BillingService.Purchase(item.ProductID, out reason))
+		// The billing service answers later, as a store does
+		BillingService.Purchase(item.ProductID, delegate(bool paid, string reason)
 		{
-			item.NotifySuccessfulPurchase();
-			LANNEVEX.Turf.ActionPayload<NotifyPurchaseSuccess,NotifyPurchaseSuccess.Payload>.Invoke(new NotifyPurchaseSuccess.Payload(item));
-		}
-		else
-		{
-			item.NotifyCancelPurchase(reason);
-		}
+			if (paid)
+			{
+				item.NotifySuccessfulPurchase();
+				LANNEVEX.Turf.ActionPayload<NotifyPurchaseSuccess,NotifyPurchaseSuccess.Payload>.Invoke(new NotifyPurchaseSuccess.Payload(item));
+			}
+			else
+			{
+				item.NotifyCancelPurchase(reason);
+			}
+		});
 	}
 }

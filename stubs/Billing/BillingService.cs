@@ -15,16 +15,16 @@ public static class BillingService
         return c == Store.Capabilities.InAppPurchasing || c == Store.Capabilities.RestorePurchases;
     }
 
-    public static bool Purchase(string productID, out string reason)
+    // The answer comes a moment later, on a later frame, as the platform's does
+    public static void Purchase(string productID, System.Action<bool, string> answer)
     {
-        if (!PayForTests)
+        bool pay = PayForTests;
+        LANNEVEX.TimedEventDispatcher.AddLevelEvent(0.5f, delegate()
         {
-            reason = "No payment was made.";
-            return false;
-        }
-        paid.Add(productID);
-        reason = null;
-        return true;
+            if (pay)
+                paid.Add(productID);
+            answer(pay, pay ? null : "No payment was made.");
+        });
     }
 
     public static string[] RestorePurchases()

@@ -1,0 +1,50 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    // E1, E2 and D4: the journey map, its stones and pages, and playing the selected level.
+    public class MapTests
+    {
+        private static readonly string[] ToTheMap = { "wait 8", "click PlayButton", "wait 4", "click PlayButtonStoryPage", "wait 4" };
+
+        private static string[] Then(params string[] commands)
+        {
+            string[] all = new string[ToTheMap.Length + commands.Length];
+            ToTheMap.CopyTo(all, 0);
+            commands.CopyTo(all, ToTheMap.Length);
+            return all;
+        }
+
+        [Fact]
+        public void TheFirstStoneAndPlayStartTheFirstLevelOfKoi()
+        {
+            string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Then("screen", "click Stone_Koi_1", "click PlayButtonMap", "wait 4"));
+
+            string map = output.Substring(output.IndexOf("scene map 1"));
+            Assert.Contains("[Stone_Koi_1]", map);
+            Assert.Contains("[Stone_Bridge_6]", map);
+            Assert.Contains("Banner (243,730) \"October 1820\"", map);
+            Assert.Contains("Coins (474,730) \"500\"", map);
+            Assert.Contains("\"Old Man Irving\"", map);
+            Assert.Contains("PuzzleNameText (82,660) \"Acker Farm\"", map);
+            Assert.Contains("Step1 (911,584) \"Step 1\"", map);
+            Assert.True(output.IndexOf("scene: map 1") < output.IndexOf("scene: simplebowl"));
+        }
+
+        [Fact]
+        public void ThePageButtonsMoveBetweenMapPages()
+        {
+            string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Then("click NextPage", "wait 1", "screen", "click PreviousPage", "wait 1", "screen"));
+
+            int next = output.IndexOf("scene map 1"), back = output.IndexOf("scene map 1", next + 1);
+            string page2 = output.Substring(next, back - next), page1 = output.Substring(back);
+            Assert.Contains("[Stone_Pagoda_1] (512,384)", page2);
+            Assert.Contains("[Stone_Village_6]", page2);
+            Assert.Contains("[PreviousPage]", page2);
+            Assert.DoesNotContain("[Stone_Koi_1]", page2);
+            Assert.Contains("[Stone_Koi_1]", page1);
+            Assert.DoesNotContain("[Stone_Pagoda_1]", page1);
+            Assert.DoesNotContain("[PreviousPage]", page1);
+        }
+    }
+}
