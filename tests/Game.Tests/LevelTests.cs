@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// The level (simplebowl) played as a player does, from a fresh data folder: main menu, story page, map, first stone.
+// A run is the same every time, so the aim of each drop (U across the jar) is fixed; the drops were found by playing.
+public class LevelTests
+{
+    private static readonly string[] ToLevel =
+    {
+        "wait 6", "click PlayButton", "wait 3", "click PlayButtonStoryPage", "wait 4",
+        "click Stone_Koi_1", "wait 1", "click PlayButtonMap", "wait 6"
+    };
+
+    // The dragons fill the jar and place the puzzle marbles; then the first tutorial is closed.
+    private static readonly string[] Fill = { "click BeginDropButton", "wait 22", "screen", "click CloseTutorialButton", "wait 1", "screen" };
+
+    // Level 1 won: "t" closes a tutorial, "sU" swaps the marbles before dropping at U.
+    private const string Win = "t 0.0769 0.2212 0.6635 s0.5 0.1058 0.2019 0.2019 0.2019 s0.9231 s0.125 0.7692 s0.3269 0.6346 " +
+        "s0.7308 0.7308 s0.8269 0.0769 0.6731 s0.5096 0.9231 0.9231 s0.5865 0.8173 0.375 s0.5673 0.3942 0.5673 s0.75 0.5673 " +
+        "s0.4712 s0.2308 0.9519 0.9519 0.8077 0.9038 s0.5481 s0.4423 s0.6731 0.5385 s0.7115 t s0.4519 t 0.4135 t 0.4712 " +
+        "s0.5673 0.4231 s0.6442 0.4135 0.5769 0.6731 0.4519 0.4519 0.3462";
+
+    private static string[] Commands(params IEnumerable<string>[] parts)
+    {
+        return parts.SelectMany(p => p).ToArray();
+    }
+
+    private static IEnumerable<string> Drops(string drops)
+    {
+        foreach (string drop in drops.Split(' '))
+        {
+            if (drop == "t")
+            {
+                yield return "click CloseTutorialButton";
+                continue;
+            }
+            string u = drop;
+            if (u.StartsWith("s"))
+            {
+                yield return "click SwapButton";
+                u = u.Substring(1);
+            }
+            yield return "click PlayField " + u + " 0.5";
+            yield return "wait 0.6";
+        }
+    }
+
+    // What each `screen` printed, in order.
+    private static List<string> Screens(string output)
+    {
+        return output.Split("\nscene ").Skip(1).Select(s => "scene " + s).ToList();
+    }
+
+    // The number an object shows, e.g. ScoreText "38,400".
+    private static int Number(string screen, string name)
+    {
+        string line = screen.Split('\n').First(l => l.StartsWith(name + " "));
+        string text = line.Substring(line.IndexOf('"')).Trim('"', '+', '\r');
+        return int.Parse(text.Replace(",", ""));
+    }
+
+    [Fact]
+    public void ObjectivesDialogIsDismissedWithItsButton()
+    {
+        string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToLevel, new[] { "screen", "click BeginDropButton", "wait 1", "screen" }));
+        List<string> screens = Screens(output);
+
+        Assert.StartsWith("scene simplebowl", screens[0]);
+        Assert.Contains("\"Objectives\"", screens[0]);
+        Assert.Contains("\"Clear the jar until 3 puzzle pieces connect\"", screens[0]);
+        Assert.Contains("[BeginDropButton]", screens[0]);
+        Assert.DoesNotContain("\"Objectives\"", screens[1]);
+        Assert.DoesNotContain("[BeginDropButton]", screens[1]);
+    }
+
+    [Fact]
+    public void TheDragonsFillTheJarAndADroppedMarbleMatchesThree()
+    {
+        string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToLevel, Fill, new[] { "click PlayField 0.0769 0.5", "wait 1.5", "screen" }));
+        List<string> screens = Screens(output);
+
+        // the first tutorial pops up once the jar is full, and its button closes it
+        Assert.Contains("Use the mouse to position the marble over the bowl", screens[0]);
+        Assert.DoesNotContain("Use the mouse to position the marble over the bowl", screens[1]);
+        int before = Number(screens[1], "ScoreText");
+        Assert.True(before > 0, "marbles landing in the jar already matched");
+        Assert.Equal(before + 300, Number(screens[2], "ScoreText"));
+        Assert.Contains("Points", screens[2]);
+        Assert.Contains("\"300\"", screens[2]);
+    }
+
+    [Fact]
+    public void LevelIsWonAndTheNextRunKeepsCoinsProgressAndObjectives()
+    {
+        string dir = PlayerRun.NewDataFolder();
+        string output = PlayerRun.Run(dir, Commands(ToLevel, new[] { "click BeginDropButton", "wait 22" }, Drops(Win), new[]
+        {
+            "wait 6", "screen", "click ContinueButton", "wait 1", "click ContinueButton", "wait 1", "click ContinueButton", "wait 4", "screen"
+        }));
+        List<string> screens = Screens(output);
+
+        // the scoresheet: score, bonuses and the coins earned
+        string sheet = screens[0];
+        Assert.Contains("\"Level Completed\"", sheet);
+        Assert.Contains("\"Coins Earned\"", sheet);
+        Assert.Contains("[ContinueButton]", sheet);
+        Assert.True(Number(sheet, "CoinText") > 500, "the coins were added");
+        // Continue leads through the objectives and the unlocked jar back to the map
+        string map = screens[1];
+        Assert.StartsWith("scene map 1", map);
+        int coins = Number(map, "Coins");
+        int score = Number(map, "Score1");
+        Assert.Equal(Number(sheet, "ScoreText"), score);
+
+        output = PlayerRun.Run(dir, "wait 6", "screen", "click PlayButton", "wait 4", "screen", "click Stone_Koi_2", "wait 1", "click PlayButtonMap", "wait 6", "screen");
+        screens = Screens(output);
+        Assert.StartsWith("scene mainmenu", screens[0]);
+        Assert.Contains("\"Continue Journey\"", screens[0]);
+        Assert.StartsWith("scene map 1", screens[1]);
+        Assert.Equal(coins, Number(screens[1], "Coins"));
+        Assert.Equal(score, Number(screens[1], "Stone_Koi_1_Score"));
+        // the objective met in level 1 was traded for the next one
+        Assert.StartsWith("scene simplebowl", screens[2]);
+        Assert.Contains("\"Objectives\"", screens[2]);
+        Assert.DoesNotContain("\"Clear the jar until 3 puzzle pieces connect\"", screens[2]);
+        Assert.Contains("\"Use a multi-colored marble to match with two others\"", screens[2]);
+    }
+
+    [Fact]
+    public void PowerWheelButtonUsesThePowerWheel()
+    {
+        string dir = PlayerRun.NewDataFolder();
+        PlayerRun.Run(dir, Commands(ToLevel, Fill, new[] { "click PowerWheelButton", "wait 2" }));
+        string output = PlayerRun.Run(dir, "wait 6", "screen");
+
+        // the statistics on the main menu count it
+        List<string> lines = output.Split('\n').ToList();
+        int label = lines.FindIndex(l => l.Contains("\"Power wheel used\""));
+        Assert.True(label >= 0);
+        Assert.EndsWith("\"1\"", lines[label + 1].TrimEnd('\r'));
+    }
+
+    [Fact]
+    public void SwapButtonDropsTheNextMarbleFirst()
+    {
+        string[] drop = { "click PlayField 0.2308 0.5", "wait 1.5", "screen" };
+        List<string> swapped = Screens(PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToLevel, Fill, new[] { "click SwapButton" }, drop)));
+        List<string> kept = Screens(PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToLevel, Fill, drop)));
+
+        // there the marble waiting in the chute matches three, the one over the jar does not
+        Assert.Equal(Number(swapped[1], "ScoreText") + 300, Number(swapped[2], "ScoreText"));
+        Assert.Equal(Number(kept[1], "ScoreText"), Number(kept[2], "ScoreText"));
+    }
+
+    [Fact]
+    public void WildcardButtonGivesAMultiColoredMarble()
+    {
+        string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToLevel, Fill,
+            new[] { "click WildcardButton", "wait 0.5", "click PlayField 0.4808 0.5", "wait 1.5", "screen" }));
+        List<string> screens = Screens(output);
+
+        // it matches the marbles it lands on, and meets the objective to use one
+        Assert.True(Number(screens[2], "ScoreText") >= Number(screens[1], "ScoreText") + 300);
+        Assert.Contains("\"Use a multi-colored marble to match with two others\"", screens[2]);
+    }
+}
