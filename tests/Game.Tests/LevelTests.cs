@@ -160,8 +160,9 @@ public class LevelTests
             new[] { "click WildcardButton", "wait 0.5", "click PlayField 0.4808 0.5", "wait 1.5", "screen" }));
         List<string> screens = Screens(output);
 
-        // it matches the marbles it lands on, and meets the objective to use one
+        // it is bought for its price, matches the marbles it lands on, and meets the objective to use one
         Assert.True(Number(screens[2], "ScoreText") >= Number(screens[1], "ScoreText") + 300);
+        Assert.Equal(Number(screens[1], "CoinText") - 100, Number(screens[2], "CoinText"));
         Assert.Contains("\"Use a multi-colored marble to match with two others\"", screens[2]);
     }
 }
