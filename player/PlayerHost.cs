@@ -17,6 +17,7 @@ public class PlayerHost
         this.output = output;
         Directory.CreateDirectory(dataFolder);
         Utils.IsLoggingEnabled = log;
+        Engine.LogEnabled = log;
     }
 
     public void Boot()

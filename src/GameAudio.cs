@@ -57,13 +57,12 @@ public static class GameAudio
         }
     }
 
-    // The sound files are not part of the project: each effect plays a blank clip named after it.
+    // The sound files are not part of the project: each effect plays a blank clip of one second named after it.
     private static AudioClip GetClip(SoundEffect effect)
     {
         if (clips[(int)effect] == null)
         {
-            clips[(int)effect] = new AudioClip();
-            clips[(int)effect].name = effect.ToString();
+            clips[(int)effect] = AudioClip.Create(effect.ToString(), 44100, 1, 44100, false);
         }
         return clips[(int)effect];
     }

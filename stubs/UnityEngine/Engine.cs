@@ -31,6 +31,9 @@ namespace UnityEngine
 
         public static bool QuitRequested { get { return quitRequested; } }
 
+        // Debug.Log and LogWarning reach standard output only when the host asks for the log
+        public static bool LogEnabled;
+
         public static event Action<string> SceneLoaded;
 
         public static void Reset(string dataFolder)

@@ -295,6 +295,12 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+        public float length { get; private set; }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
     }
 
     public class AudioSource : Behaviour
@@ -303,10 +309,16 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         private bool m_Playing;
+        private float m_End;
 
-        public bool isPlaying { get { return m_Playing; } }
+        // A clip that does not loop stops after its length, in real time
+        public bool isPlaying { get { return m_Playing && (loop || Time.realtimeSinceStartup < m_End); } }
 
-        public void Play() { m_Playing = true; }
+        public void Play()
+        {
+            m_Playing = true;
+            m_End = Time.realtimeSinceStartup + (clip != null ? clip.length : 0f);
+        }
         public void Stop() { m_Playing = false; }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

@@ -266,8 +266,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.Out.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Out.WriteLine(message); }
+        public static void Log(object message) { if (Engine.LogEnabled) Console.Out.WriteLine(message); }
+        public static void LogWarning(object message) { if (Engine.LogEnabled) Console.Out.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void Break() { }
     }
