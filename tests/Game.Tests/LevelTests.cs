@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -128,17 +129,30 @@ public class LevelTests
     }
 
     [Fact]
-    public void PowerWheelButtonUsesThePowerWheel()
+    public void ChargedPowerWheelZapsMarblesAndEmptiesAndAnEmptyOneDoesNothing()
     {
-        string dir = PlayerRun.NewDataFolder();
-        PlayerRun.Run(dir, Commands(ToLevel, Fill, new[] { "click PowerWheelButton", "wait 2" }));
-        string output = PlayerRun.Run(dir, "wait 6", "screen");
+        PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
+        host.Boot();
+        // the first drops of the winning game charge the wheel by matches of four
+        foreach (string command in Commands(ToLevel, new[] { "click BeginDropButton", "wait 22" }, Drops(string.Join(" ", Win.Split(' ').Take(11)))))
+            host.Execute(command);
+        Assert.True(LevelState.Instance.IsPowerWheelCharged);
+        int marbles = BallRenderer.Instance.GetNumActiveBalls();
+        int used = Statistics.Instance.GetIntStat("PowerUsed", 0);
 
-        // the statistics on the main menu count it
-        List<string> lines = output.Split('\n').ToList();
-        int label = lines.FindIndex(l => l.Contains("\"Power wheel used\""));
-        Assert.True(label >= 0);
-        Assert.EndsWith("\"1\"", lines[label + 1].TrimEnd('\r'));
+        host.Execute("click PowerWheelButton");
+        host.Execute("wait 1.5");
+        Assert.Equal(0, LevelState.Instance.PowerWheelCharges);
+        Assert.True(BallRenderer.Instance.GetNumActiveBalls() <= marbles - 4, "the zapped marbles left the jar");
+        Assert.Equal(used + 1, Statistics.Instance.GetIntStat("PowerUsed", 0));
+
+        marbles = BallRenderer.Instance.GetNumActiveBalls();
+        int score = LevelState.Instance.Score;
+        host.Execute("click PowerWheelButton");
+        host.Execute("wait 1.5");
+        Assert.Equal(marbles, BallRenderer.Instance.GetNumActiveBalls());
+        Assert.Equal(score, LevelState.Instance.Score);
+        Assert.Equal(used + 1, Statistics.Instance.GetIntStat("PowerUsed", 0));
     }
 
     [Fact]
