@@ -69,7 +69,7 @@ public static class SplashScene
             controller.localPos = true;
             controller.landscapePos = new Vector3(0, 0, -2);
             controller.start = new Vector3(0, controller.distance, -2);
-            Kit.Quad("Background", go, new Vector3(0, 0, 0.5f), new Vector2(9, 6), Kit.GuiLayer, false);
+            Kit.Quad("Background", go, new Vector3(0, 0, 0.5f), new Vector2(9, 6), Kit.GuiLayer, true);
             LocalizeText title = Kit.Text("Title", go, new Vector3(0, 2.3f, 0), titleID);
             LocalizeText text = Kit.Text("Text", go, new Vector3(0, 0.8f, 0), textID);
             ButtonCloseDialog close = Kit.Button<ButtonCloseDialog>("CloseButton", go, new Vector3(0, -2.2f, 0), new Vector2(2, 0.8f));

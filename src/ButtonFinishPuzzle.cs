@@ -8,7 +8,7 @@ public class ButtonFinishPuzzle : PushButton
   {
     Utils.DestroyObject(ref destroyDialog);
 
-    Utils.InstantiateAsChild(finishPuzzlePrefab, Vector3.back * 55, DropController.Instance.gameCenterObject);
+    DropController.Instance.CurrentInGameMenu = Utils.InstantiateAsChild(finishPuzzlePrefab, Vector3.back * 55, DropController.Instance.gameCenterObject);
 
     GameAudio.PlaySoundEffect(GameAudio.SoundEffect.ShowColoredPuzzle, 1f, AudioManager.AudioPriority.High);
     base.DoButtonAction();

@@ -5,7 +5,10 @@ public class ButtonGameMenu : PushButton
   public GameObject Prefab;
   public override void DoButtonAction()
   {
-    Utils.InstantiateAsChild(Prefab, Vector3.zero, GameState.Instance.GetParent());
+    if (DropController.Instance != null)
+      DropController.Instance.LoadInGameMenu();
+    else
+      Utils.InstantiateAsChild(Prefab, Vector3.zero, GameState.Instance.GetParent());
     GameAudio.PlaySoundEffect(GameAudio.SoundEffect.ButtonPress, 1f, AudioManager.AudioPriority.High);
     base.DoButtonAction();
   }

@@ -11,6 +11,7 @@ public class RestartButton : PushButton
 		if (confirmExitPrefab && DropController.Instance != null && !DropController.Instance.IsGameOver() && DropController.Instance.IsGameRunning)
 		{
 			GameObject prefab = Utils.InstantiateAsChild(confirmExitPrefab, Vector3.zero, GameState.Instance.GetParent(), false);		
+			DropController.Instance.CurrentInGameMenu = prefab;
 			if (prefab)
 			{
 				ConfirmExit exit = prefab.GetComponent<ConfirmExit>();

@@ -109,11 +109,12 @@ namespace UnityEngine
             Time.realtimeSinceStartup += FrameSeconds;
             Time.timeSinceLevelLoad += Time.deltaTime;
             Time.frameCount++;
-            RunInvokes();
             RunStarts();
             Physics.Simulate(Time.deltaTime);
             Each(t => t.FixedUpdate);
             Each(t => t.Update);
+            // as Unity, methods called by Invoke run after Update, so after the Starts of this frame
+            RunInvokes();
             Each(t => t.LateUpdate);
             Render();
             Input.EndFrame();
