@@ -154,6 +154,14 @@ public static class MapScene
                     puzzle.pieces[p] = Kit.Quad("Piece" + (p + 1), go, new Vector3((p % 3 - 1) * 0.4f, (1 - p / 3) * 0.4f, 0), new Vector2(0.4f, 0.4f), Kit.GuiLayer, false);
             });
 
+        // The story's companions: a won level leaves one to show when the map opens (blank art, 50 in front of the storyline)
+        MapStoryline storyline = Kit.Obj("Storyline", gui, new Vector3(0, 0, 49)).AddComponent<MapStoryline>();
+        storyline.monkeyKingPrefab = StoryElement("MonkeyKing");
+        storyline.dragonPresentPrefab = StoryElement("DragonPresent");
+        storyline.pigletPrefab = StoryElement("Piglet");
+        storyline.sandyPrefab = StoryElement("Sandy");
+        storyline.canoePrefab = StoryElement("Canoe");
+
         // Behind the stones: press and move to drag the map
         GameObject drag = Kit.Quad("MapDrag", null, new Vector3(0, 0, 50), new Vector2(14, 10.5f), MapLayer, true);
         drag.AddComponent<MapDrag>().map = map;
@@ -178,6 +186,16 @@ public static class MapScene
         social.totalScore = Kit.Obj("TotalScore", board, new Vector3(0.5f, -1.8f, 0)).AddComponent<CCText>();
         social.totalScore.gameObject.layer = Kit.GuiLayer;
         social.tellFriend = Kit.Text("TellFriend", board, new Vector3(0, -2.6f, 0), "tellafriend").gameObject;
+    }
+
+    private static GameObject StoryElement(string name)
+    {
+        return Kit.Prefab("Prefabs/Map/" + name, go =>
+        {
+            go.layer = Kit.GuiLayer;
+            go.AddComponent<MeshFilter>().sharedMesh = Kit.QuadMesh();
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+        });
     }
 
     private static void Label(PushButton button, string textID)

@@ -220,7 +220,7 @@ public class GameDB : MonoBehaviour
 		if(gameConfig.GetBoolValue("ResetMap", false))
 		{
 			// The game database has been reset, so just saved the empty database
-			GameSaver.Instance.SaveData(string.Empty);
+			ResetGameDatabase();
 			Utils.Log("Database reset");
 		}
 		

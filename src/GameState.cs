@@ -328,7 +328,7 @@ public class GameState : MonoBehaviour {
 	public void ProcessProvisionWarning() {
 		if (lowProvisionsCounter == null) return;
 		if (IsShowingModalDialog) return;
-		if (lowProvisionsCounter.Value > 5) return;	//Show this notification only 5 times
+		if (lowProvisionsCounter.Value >= 5) return;	//Show this notification only 5 times
 	
 		if (HasUnlimitedProvisions) return;
 		

@@ -8,6 +8,11 @@ public class MapStoryline : MonoBehaviour
 	public GameObject sandyPrefab;
 	public GameObject canoePrefab;
 	
+	void Start()
+	{
+		ShowStoryElement();
+	}
+	
 	public void ShowStoryElement()
 	{
 		Vector3 pos = Vector3.zero;

@@ -95,7 +95,7 @@ public class Scoresheet : MonoBehaviour
         if (showJars)
             items++;
         
-        bool showMarbles = GameDB.Instance.MarbleUnlock && GameDB.Instance.IsMarbleUnlocked;
+        bool showMarbles = GameDB.Instance.MarbleUnlock && !GameDB.Instance.IsMarbleUnlocked;
         if (showMarbles)
             items++;
         

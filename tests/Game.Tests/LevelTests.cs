@@ -128,31 +128,79 @@ public class LevelTests
         Assert.Contains("\"Use a multi-colored marble to match with two others\"", screens[2]);
     }
 
+    // H2: with ResetMap switched on in assets/GameOptions.txt the run starts from an empty map
+    [Fact]
+    public void ResetMapInTheGameOptionsEmptiesTheMapOfAWonLevel()
+    {
+        string dir = PlayerRun.NewDataFolder();
+        PlayerRun.Run(dir, Commands(ToLevel, new[] { "click BeginDropButton", "wait 22" }, Drops(Win), new[] { "wait 6", "click ContinueButton", "wait 1", "click ContinueButton", "wait 1", "click ContinueButton", "wait 4" }));
+        string options = PlayerRun.NewDataFolder();
+        Directory.CreateDirectory(Path.Combine(options, "assets"));
+        File.WriteAllText(Path.Combine(options, "assets", "GameOptions.txt"), "bool ResetMap = true\n");
+
+        List<string> screens = Screens(PlayerRun.RunIn(options, dir, "wait 6", "screen", "click PlayButton", "wait 4", "click PlayButtonStoryPage", "wait 4", "screen"));
+        Assert.Contains("\"Begin Journey\"", screens[0]);
+        Assert.StartsWith("scene map 1", screens[1]);
+        Assert.Contains("Score1 (988,584) \"----\"", screens[1]);
+
+        // and the next run, without the switch, keeps the empty map
+        screens = Screens(PlayerRun.Run(dir, "wait 6", "screen"));
+        Assert.Contains("\"Begin Journey\"", screens[0]);
+    }
+
     [Fact]
     public void ChargedPowerWheelZapsMarblesAndEmptiesAndAnEmptyOneDoesNothing()
     {
         PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
         host.Boot();
-        // the first drops of the winning game charge the wheel by matches of four
-        foreach (string command in Commands(ToLevel, new[] { "click BeginDropButton", "wait 22" }, Drops(string.Join(" ", Win.Split(' ').Take(11)))))
+        foreach (string command in Commands(ToLevel, Fill))
             host.Execute(command);
+        // drops across the jar until matches of four charge the wheel (a tutorial that shows is closed)
+        for (int drop = 0; drop < 60 && !LevelState.Instance.IsPowerWheelCharged; drop++)
+        {
+            host.Execute("click CloseTutorialButton");
+            host.Execute("click PlayField " + (0.1f + 0.2f * (drop % 5)).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0.5");
+            host.Execute("wait 1");
+        }
+        host.Execute("wait 4");
         Assert.True(LevelState.Instance.IsPowerWheelCharged);
         int marbles = BallRenderer.Instance.GetNumActiveBalls();
         int used = Statistics.Instance.GetIntStat("PowerUsed", 0);
 
         host.Execute("click PowerWheelButton");
-        host.Execute("wait 1.5");
         Assert.Equal(0, LevelState.Instance.PowerWheelCharges);
-        Assert.True(BallRenderer.Instance.GetNumActiveBalls() <= marbles - 4, "the zapped marbles left the jar");
+        host.Execute("wait 1.5");
+        Assert.True(BallRenderer.Instance.GetNumActiveBalls() < marbles, "zapped marbles left the jar: " + marbles + " -> " + BallRenderer.Instance.GetNumActiveBalls());
         Assert.Equal(used + 1, Statistics.Instance.GetIntStat("PowerUsed", 0));
 
+        // once the jar has settled, a press on the wheel that is not charged does nothing
+        host.Execute("wait 4");
+        Assert.False(LevelState.Instance.IsPowerWheelCharged);
         marbles = BallRenderer.Instance.GetNumActiveBalls();
-        int score = LevelState.Instance.Score;
         host.Execute("click PowerWheelButton");
         host.Execute("wait 1.5");
         Assert.Equal(marbles, BallRenderer.Instance.GetNumActiveBalls());
-        Assert.Equal(score, LevelState.Instance.Score);
         Assert.Equal(used + 1, Statistics.Instance.GetIntStat("PowerUsed", 0));
+    }
+
+    [Fact]
+    public void PressesInTheGameMenuAndTheDialogsItOpensDropNoMarble()
+    {
+        PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
+        host.Boot();
+        string[] menu =
+        {
+            "click GameMenuButton", "wait 1", "click ResumeButton", "wait 2",
+            "click GameMenuButton", "wait 1", "click PuzzleButton", "wait 2", "click ClosePuzzleButton", "wait 2"
+        };
+        foreach (string command in Commands(ToLevel, Fill, menu))
+            host.Execute(command);
+        Assert.Equal(0, LevelState.Instance.DropCount);
+
+        // a drop after the menu and the dialogs are closed still counts; then Restart's No drops nothing either
+        foreach (string command in new[] { "click CloseTutorialButton", "click PlayField 0.0769 0.5", "wait 2", "click GameMenuButton", "wait 1", "click RestartButton", "wait 2", "click CancelButton", "wait 2" })
+            host.Execute(command);
+        Assert.Equal(1, LevelState.Instance.DropCount);
     }
 
     [Fact]

@@ -1,3 +1,5 @@
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -29,6 +31,24 @@ namespace Game.Tests
             Assert.Contains("PuzzleNameText (82,660) \"Acker Farm\"", map);
             Assert.Contains("Step1 (911,584) \"Step 1\"", map);
             Assert.True(output.IndexOf("scene: map 1") < output.IndexOf("scene: simplebowl"));
+        }
+
+        // E6: winning Peachtree 6 frees the Monkey King (GameDB.LevelCompleted), which leaves him pending for the map.
+        [Fact]
+        public void ACompanionWonInALevelShowsOnceWhenTheMapOpens()
+        {
+            PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
+            host.Boot();
+            host.Execute("wait 8");
+            GameDB.Instance.SetCompanion(0, true);
+            foreach (string command in new[] { "click PlayButton", "wait 4", "click PlayButtonStoryPage", "wait 4" })
+                host.Execute(command);
+            Assert.Single(Engine.AllGameObjects(), go => go.name == "MonkeyKing(Clone)");
+
+            foreach (string command in new[] { "key Escape", "wait 1", "click MainMenuButton", "wait 4", "click PlayButton", "wait 4" })
+                host.Execute(command);
+            Assert.Equal("map 1", Application.loadedLevelName);
+            Assert.DoesNotContain(Engine.AllGameObjects(), go => go.name.StartsWith("MonkeyKing"));
         }
 
         [Fact]

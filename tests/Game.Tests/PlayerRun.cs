@@ -17,8 +17,15 @@ public static class PlayerRun
 
     public static string Run(string dataFolder, params string[] commands)
     {
+        return RunIn(Environment.CurrentDirectory, dataFolder, commands);
+    }
+
+    // The player started in a working folder of its own (the game reads assets/GameOptions.txt there).
+    public static string RunIn(string workingFolder, string dataFolder, params string[] commands)
+    {
         string player = Path.Combine(AppContext.BaseDirectory, "Player.dll");
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + player + "\" --data \"" + dataFolder + "\"");
+        start.WorkingDirectory = workingFolder;
         start.RedirectStandardInput = true;
         start.RedirectStandardOutput = true;
         start.RedirectStandardError = true;
