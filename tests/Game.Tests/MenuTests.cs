@@ -44,6 +44,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOptionsDialogKeepsClicksOffTheMainMenuBehindIt()
+        {
+            string output = PlayerRun.Run(PlayerRun.NewDataFolder(), "wait 8", "click PlayOptions", "wait 1", "click ExitButton", "wait 1", "screen",
+                "click CloseButton", "wait 1", "click ExitButton", "wait 1", "screen");
+
+            // Exit lies under the dialog: the first click does not reach it, the one after the dialog closed ends the player
+            string menu = output.Substring(output.IndexOf("scene mainmenu"));
+            Assert.Contains("\"Options\"", menu);
+            Assert.Contains("[CloseButton]", menu);
+            Assert.Equal(1, output.Split("scene mainmenu").Length - 1);
+        }
+
+        [Fact]
         public void EscapeOnTheMapOpensTheMenuWhoseResumeClosesItAndMainMenuLeadsToTheMainMenu()
         {
             string output = PlayerRun.Run(PlayerRun.NewDataFolder(), "wait 7", "click PlayButton", "wait 3", "click PlayButtonStoryPage", "wait 4",

@@ -43,6 +43,7 @@ namespace Game.Tests
             host.Execute("click PlayOptions");
             Assert.NotNull(PlayerHost.Find("Options(Clone)"));
             Assert.Empty(EffectsPlaying());
+            Engine.RunSeconds(1);
             host.Execute("click CloseButton");
             Engine.RunSeconds(1);
 
