@@ -22,6 +22,12 @@ public class LevelTests
         "s0.4712 s0.2308 0.9519 0.9519 0.8077 0.9038 s0.5481 s0.4423 s0.6731 0.5385 s0.7115 t s0.4519 t 0.4135 t 0.4712 " +
         "s0.5673 0.4231 s0.6442 0.4135 0.5769 0.6731 0.4519 0.4519 0.3462";
 
+    // Koi 2 won in the run after that win
+    private const string WinKoi2 = "s0.7615 s0.0923 s0.7692 0.1308 s0.1308 s0.9885 s0.1269 0.75 0.75 s0.8423 s0.5038 s0.2692 0.6846 " +
+        "s0.5115 0.3923 s0.5692 s0.8846 s0.5154 0.0154 s0.1115 s0.3654 s0.2 0.0077 0.6577 0.0923 s0.2577 0.9846 s0.4154 s0.7154 " +
+        "s0.2769 s0.1115 0.9192 s0.4962 0.5923 s0.8077 s0.5846 s0.3808 0.2423 0.2423 0.2423 s0.3346 s0.3346 0.5192 s0.3192 0.5 0.5 " +
+        "s0.5 0.2385 s0.1462 0.2462 0.1538 0.5423 0.4385 0.4385 0.3462 0.5385";
+
     private static string[] Commands(params IEnumerable<string>[] parts)
     {
         return parts.SelectMany(p => p).ToArray();
@@ -114,7 +120,8 @@ public class LevelTests
         int score = Number(map, "Score1");
         Assert.Equal(Number(sheet, "ScoreText"), score);
 
-        output = PlayerRun.Run(dir, "wait 6", "screen", "click PlayButton", "wait 4", "screen", "click Stone_Koi_2", "wait 1", "click PlayButtonMap", "wait 6", "screen");
+        output = PlayerRun.Run(dir, Commands(new[] { "wait 6", "screen", "click PlayButton", "wait 4", "screen", "click Stone_Koi_2", "wait 1", "click PlayButtonMap", "wait 6", "screen",
+            "click BeginDropButton", "wait 22" }, Drops(WinKoi2), new[] { "wait 6", "screen", "click ContinueButton", "wait 1", "screen", "click ContinueButton", "wait 4", "screen" }));
         screens = Screens(output);
         Assert.StartsWith("scene mainmenu", screens[0]);
         Assert.Contains("\"Continue Journey\"", screens[0]);
@@ -126,6 +133,11 @@ public class LevelTests
         Assert.Contains("\"Objectives\"", screens[2]);
         Assert.DoesNotContain("\"Clear the jar until 3 puzzle pieces connect\"", screens[2]);
         Assert.Contains("\"Use a multi-colored marble to match with two others\"", screens[2]);
+        // E7: Koi 2 won unlocks a marble set, shown on the scoresheet beside the jar; Continue goes on to the map
+        Assert.Contains("\"Level Completed\"", screens[3]);
+        Assert.Contains("\"Marbles Unlocked!\"", screens[4]);
+        Assert.Contains("[ContinueButton]", screens[4]);
+        Assert.StartsWith("scene map 1", screens[5]);
     }
 
     // H2: with ResetMap switched on in assets/GameOptions.txt the run starts from an empty map
@@ -226,5 +238,10 @@ public class LevelTests
         Assert.True(Number(screens[2], "ScoreText") >= Number(screens[1], "ScoreText") + 300);
         Assert.Equal(Number(screens[1], "CoinText") - 100, Number(screens[2], "CoinText"));
         Assert.Contains("\"Use a multi-colored marble to match with two others\"", screens[2]);
+        // E7: Koi 2 won unlocks a marble set, shown on the scoresheet beside the jar; Continue goes on to the map
+        Assert.Contains("\"Level Completed\"", screens[3]);
+        Assert.Contains("\"Marbles Unlocked!\"", screens[4]);
+        Assert.Contains("[ContinueButton]", screens[4]);
+        Assert.StartsWith("scene map 1", screens[5]);
     }
 }
