@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 namespace Game.Tests
 {
@@ -20,25 +21,6 @@ namespace Game.Tests
         private static string[] QuickPlay(string mode, string difficulty)
         {
             return new[] { "wait 6", "click " + mode, "click " + difficulty, "click PlayQuickButton", "wait 4", "click BeginDropButton", "wait 22" };
-        }
-
-        private static string[] Commands(params IEnumerable<string>[] parts)
-        {
-            return parts.SelectMany(p => p).ToArray();
-        }
-
-        // What each `screen` printed, in order.
-        private static List<string> Screens(string output)
-        {
-            return output.Split("\nscene ").Skip(1).Select(s => "scene " + s).ToList();
-        }
-
-        // The number an object shows, e.g. ScoreText "38,400".
-        private static int Number(string screen, string name)
-        {
-            string line = screen.Split('\n').First(l => l.StartsWith(name + " "));
-            string text = line.Substring(line.IndexOf('"')).Trim('"', '+', '\r');
-            return int.Parse(text.Replace(",", ""));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static PlayerRun;
 
 // The level (simplebowl) played as a player does, from a fresh data folder: main menu, story page, map, first stone.
 // A run is the same every time, so the aim of each drop (U across the jar) is fixed; the drops were found by playing.
@@ -17,7 +18,7 @@ public class LevelTests
     private static readonly string[] Fill = { "click BeginDropButton", "wait 22", "screen", "click CloseTutorialButton", "wait 1", "screen" };
 
     // Level 1 won: "t" closes a tutorial, "sU" swaps the marbles before dropping at U.
-    private const string Win = "t 0.0769 0.2212 0.6635 s0.5 0.1058 0.2019 0.2019 0.2019 s0.9231 s0.125 0.7692 s0.3269 0.6346 " +
+    internal const string Win = "t 0.0769 0.2212 0.6635 s0.5 0.1058 0.2019 0.2019 0.2019 s0.9231 s0.125 0.7692 s0.3269 0.6346 " +
         "s0.7308 0.7308 s0.8269 0.0769 0.6731 s0.5096 0.9231 0.9231 s0.5865 0.8173 0.375 s0.5673 0.3942 0.5673 s0.75 0.5673 " +
         "s0.4712 s0.2308 0.9519 0.9519 0.8077 0.9038 s0.5481 s0.4423 s0.6731 0.5385 s0.7115 t s0.4519 t 0.4135 t 0.4712 " +
         "s0.5673 0.4231 s0.6442 0.4135 0.5769 0.6731 0.4519 0.4519 0.3462";
@@ -27,45 +28,6 @@ public class LevelTests
         "s0.5115 0.3923 s0.5692 s0.8846 s0.5154 0.0154 s0.1115 s0.3654 s0.2 0.0077 0.6577 0.0923 s0.2577 0.9846 s0.4154 s0.7154 " +
         "s0.2769 s0.1115 0.9192 s0.4962 0.5923 s0.8077 s0.5846 s0.3808 0.2423 0.2423 0.2423 s0.3346 s0.3346 0.5192 s0.3192 0.5 0.5 " +
         "s0.5 0.2385 s0.1462 0.2462 0.1538 0.5423 0.4385 0.4385 0.3462 0.5385";
-
-    private static string[] Commands(params IEnumerable<string>[] parts)
-    {
-        return parts.SelectMany(p => p).ToArray();
-    }
-
-    private static IEnumerable<string> Drops(string drops)
-    {
-        foreach (string drop in drops.Split(' '))
-        {
-            if (drop == "t")
-            {
-                yield return "click CloseTutorialButton";
-                continue;
-            }
-            string u = drop;
-            if (u.StartsWith("s"))
-            {
-                yield return "click SwapButton";
-                u = u.Substring(1);
-            }
-            yield return "click PlayField " + u + " 0.5";
-            yield return "wait 0.6";
-        }
-    }
-
-    // What each `screen` printed, in order.
-    private static List<string> Screens(string output)
-    {
-        return output.Split("\nscene ").Skip(1).Select(s => "scene " + s).ToList();
-    }
-
-    // The number an object shows, e.g. ScoreText "38,400".
-    private static int Number(string screen, string name)
-    {
-        string line = screen.Split('\n').First(l => l.StartsWith(name + " "));
-        string text = line.Substring(line.IndexOf('"')).Trim('"', '+', '\r');
-        return int.Parse(text.Replace(",", ""));
-    }
 
     [Fact]
     public void ObjectivesDialogIsDismissedWithItsButton()

@@ -1,18 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static PlayerRun;
 
 namespace Game.Tests
 {
     // A5-A8 and A11: the options, redeem and exit buttons of the main menu, the map's menu and Escape, the loading screen.
     public class MenuTests
     {
-        // What each `screen` printed, in order.
-        private static List<string> Screens(string output)
-        {
-            return output.Split("\nscene ").Skip(1).Select(s => "scene " + s).ToList();
-        }
-
         // Whether the screen shows an object of that name with that text.
         private static bool Shows(string screen, string name, string text)
         {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static PlayerRun;
 
 namespace Game.Tests
 {
@@ -25,12 +26,6 @@ namespace Game.Tests
             "wait 6", "screen", "click ContinueButton", "wait 1", "click ContinueButton", "wait 1", "click ContinueButton", "wait 4", "screen"
         };
 
-        // LevelTests' win of Koi 1: "t" closes a tutorial, "sU" swaps the marbles before dropping at U.
-        private const string Win = "t 0.0769 0.2212 0.6635 s0.5 0.1058 0.2019 0.2019 0.2019 s0.9231 s0.125 0.7692 s0.3269 0.6346 " +
-            "s0.7308 0.7308 s0.8269 0.0769 0.6731 s0.5096 0.9231 0.9231 s0.5865 0.8173 0.375 s0.5673 0.3942 0.5673 s0.75 0.5673 " +
-            "s0.4712 s0.2308 0.9519 0.9519 0.8077 0.9038 s0.5481 s0.4423 s0.6731 0.5385 s0.7115 t s0.4519 t 0.4135 t 0.4712 " +
-            "s0.5673 0.4231 s0.6442 0.4135 0.5769 0.6731 0.4519 0.4519 0.3462";
-
         // Koi 1 won again, right after that win.
         private const string Replay = "s0.1038 s0.3346 0.8538 0.6115 s0.9 s0.0077 s0.3885 s0.6846 0.0077 s0.1038 s0.6846 s0.2 0.3231 " +
             "0.3231 s0.6423 0.25 s0.6346 0.2077 0.0692 s0.2654 0.5192 0.6115 0.5154 s0.6808 0.1538 s0.6038 0.9885 s0.1192 s0.65 " +
@@ -39,49 +34,10 @@ namespace Game.Tests
             "0.3538 0.4731 0.5808 0.4731 0.4731 0.3808 0.5154 0.5154 s0.5154 0.5154 0.4192 0.4192 0.4192 0.5192 0.5192 0.5192 " +
             "0.4231 0.4231 0.4231 0.5192 0.5192 0.5192 0.5192 0.5192 0.5192 0.5192 0.4231 0.4231 s0.3308 0.3308 0.3308 0.4269";
 
-        private static string[] Commands(params IEnumerable<string>[] parts)
-        {
-            return parts.SelectMany(p => p).ToArray();
-        }
-
-        private static IEnumerable<string> Drops(string drops)
-        {
-            foreach (string drop in drops.Split(' '))
-            {
-                if (drop == "t")
-                {
-                    yield return "click CloseTutorialButton";
-                    continue;
-                }
-                string u = drop;
-                if (u.StartsWith("s"))
-                {
-                    yield return "click SwapButton";
-                    u = u.Substring(1);
-                }
-                yield return "click PlayField " + u + " 0.5";
-                yield return "wait 0.6";
-            }
-        }
-
-        // What each `screen` printed, in order.
-        private static List<string> Screens(string output)
-        {
-            return output.Split("\nscene ").Skip(1).Select(s => "scene " + s).ToList();
-        }
-
-        // The number an object shows, e.g. Stone_Koi_1_Score "58,875".
-        private static int Number(string screen, string name)
-        {
-            string line = screen.Split('\n').First(l => l.StartsWith(name + " "));
-            string text = line.Substring(line.IndexOf('"')).Trim('"', '+', '\r');
-            return int.Parse(text.Replace(",", ""));
-        }
-
         [Fact]
         public void ReplayedLevelPutsItsBetterScoreOnTheMapStone()
         {
-            string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToKoi1, Drops(Win), ToMap, Koi1AgainFromTheMap, Drops(Replay), ToMap));
+            string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToKoi1, Drops(LevelTests.Win), ToMap, Koi1AgainFromTheMap, Drops(Replay), ToMap));
             List<string> screens = Screens(output);
 
             int first = Number(screens[1], "Stone_Koi_1_Score");

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static PlayerRun;
 
 namespace Game.Tests
 {
@@ -8,12 +9,6 @@ namespace Game.Tests
     // Play asks for coffee, bought with coins, and the level then starts.
     public class ProvisionTests
     {
-        private static int Number(string screen, string name)
-        {
-            string line = screen.Split('\n').First(l => l.StartsWith(name + " "));
-            return int.Parse(line.Substring(line.IndexOf('"')).Trim('"', '\r').Replace(",", ""));
-        }
-
         [Fact]
         public void LevelsStartedAndRestartedSpendTheProvisionsAndCoffeeBoughtWithCoinsLetsTheLevelStart()
         {
