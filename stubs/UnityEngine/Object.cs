@@ -468,8 +468,8 @@ namespace UnityEngine
             return go;
         }
 
-        // Instance fields of a component type below the engine's own bookkeeping classes
-        // (of the engine's own components, as Unity, only the public and [SerializeField] ones).
+        // Serialized instance fields of a component type below the engine's own bookkeeping classes, as Unity:
+        // public or [SerializeField], of a value type, string, Object, or an array or List of those.
         private static FieldInfo[] FieldsOf(Type type)
         {
             FieldInfo[] fields;
@@ -480,11 +480,9 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    if (t.Assembly == typeof(Object).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-                    Type ft = f.FieldType;
-                    if (typeof(Delegate).IsAssignableFrom(ft)) continue;
-                    if (!ft.IsArray && ft != typeof(string) && typeof(IEnumerable).IsAssignableFrom(ft) && !IsList(ft)) continue;
-                    list.Add(f);
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : IsList(f.FieldType) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+                    if (ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)) list.Add(f);
                 }
             }
             fields = list.ToArray();
