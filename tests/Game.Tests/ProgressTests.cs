@@ -6,7 +6,7 @@ using static PlayerRun;
 namespace Game.Tests
 {
     // E5: a won level played again from the map; its stone and the puzzle's score board keep the best score.
-    // One player run from a fresh data folder; the drops were found by playing.
+    // F2: an achievement reached by play is announced. Each test is one player run from a fresh data folder; the drops were found by playing.
     public class ProgressTests
     {
         private static readonly string[] ToKoi1 =
@@ -34,6 +34,24 @@ namespace Game.Tests
             "0.3538 0.4731 0.5808 0.4731 0.4731 0.3808 0.5154 0.5154 s0.5154 0.5154 0.4192 0.4192 0.4192 0.5192 0.5192 0.5192 " +
             "0.4231 0.4231 0.4231 0.5192 0.5192 0.5192 0.5192 0.5192 0.5192 0.5192 0.4231 0.4231 s0.3308 0.3308 0.3308 0.4269";
 
+        // Koi 2, right after that replay: 20 matches of four are reached, then the level is won.
+        private const string Koi2 = "s0.9808 0.5385 0.0769 s0.1346 s1 0.2308 t 0.25 s0.9038 0.2885 0.3654 s0.9808 0.4038 0.4038 s0.5 s0.8462 " +
+            "s0.7692 0.2308 0.1923 0.1538 s0.5192 s0.25 s0.2885 s0.2885 s0.3077 0 s0.3654 0.0769 s0.1346 s0.0577 0.3846 " +
+            "s0.0192 0.4038 0.4038 s0.3654 0.0769 0.4615 0.0577 0.3846 s0.0577 0.3077 s0.0385 0.4808 0.3462 s0.5 0.0769 " +
+            "s0.2692 0.0769 0.3077 0.2308 s0.4615 s0.0769 s0.1731 s0 0.0962 s0 s0.5 s0.1923 0.3269 s0.0769 s0.2885 0.0192 " +
+            "s0.0385 s0.25 0.0192 0.2308 0.1154 s0.1923 s0.5385 0.25 s0.0577 s0.1923 s0.0577 s0.3269 0.25 s0.0962 0.5577 " +
+            "s0.25 0.1538 s0.0385 s0.5577 s0.1923 0.5577 0.5962 0.25 s0.0962 s0 0.1154 0.6538 0.3462 s0.5577 0.4615 0.6154 " +
+            "s0.3462 s0.7308 0.5192 0.6154 0.4808 0.75 0.5769 s0.4038 0.3077 0.6538 s0.5577 0.2692 s0.5192 0.9231 0.8269 " +
+            "s0.5192 s0.6346 0.5385 s0.2885 0.5385 0.3462 0.5 0.3654 s0.25 s0.6154 0.3077 0.6731 s0.5385 s0.4231 0.7308 " +
+            "s0.5 0.75 s0.3846 s0.5192 0.8654 s0.6154 0.75 0.3654 0.5962 0.3462 0.2885 0.2115 0.3462";
+
+        // The height on screen (pixels from the bottom, 768 high) of the line that shows this text, or null.
+        private static int? Height(string screen, string text)
+        {
+            string line = screen.Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l.EndsWith("\"" + text + "\""));
+            return line == null ? null : int.Parse(line.Substring(line.IndexOf(',') + 1, line.IndexOf(')') - line.IndexOf(',') - 1));
+        }
+
         [Fact]
         public void ReplayedLevelPutsItsBetterScoreOnTheMapStone()
         {
@@ -51,6 +69,30 @@ namespace Game.Tests
             Assert.StartsWith("scene map 1", screens[3]);
             Assert.Equal(replay, Number(screens[3], "Stone_Koi_1_Score"));
             Assert.Equal(replay, Number(screens[3], "Score1"));
+        }
+
+        // F2: Match 4 Master (20 matches of four), the first achievement that play reaches, comes in Koi 2 after the
+        // objectives' toasts of the run; its toast slides onto the screen and leaves, and the scoresheet shows its panel.
+        [Fact]
+        public void AnAchievementReachedAfterObjectivesShowsItsToastOnScreenAndItsScoresheetPanel()
+        {
+            string[] koi2FromTheMap = { "click Stone_Koi_2", "wait 1", "click PlayButtonMap", "wait 6", "click BeginDropButton", "wait 22" };
+            string[] panels = { "wait 6", "click ContinueButton", "wait 1", "click ContinueButton", "wait 1", "screen" };
+            IEnumerable<string> koi2 = Drops(Koi2).SelectMany(c => c == "wait 0.6" ? new[] { c, "screen" } : new[] { c });
+            List<string> screens = Screens(PlayerRun.Run(PlayerRun.NewDataFolder(),
+                Commands(ToKoi1, Drops(LevelTests.Win), ToMap, Koi1AgainFromTheMap, Drops(Replay), ToMap, koi2FromTheMap, koi2, panels)));
+
+            // an objective's toast, on the replay's scoresheet
+            Assert.InRange(Height(screens[2], "Earn 50 coins in a single game") ?? -1, 300, 768);
+            // the achievement's toast, in Koi 2: it slides in, is held on the screen, then goes
+            List<int?> toast = screens.Skip(4).Select(s => Height(s, "Match 4 Master Awarded")).ToList();
+            int shown = toast.FindIndex(h => h != null);
+            Assert.True(shown >= 0, "the toast shows");
+            Assert.InRange(toast[shown + 1] ?? -1, 300, 768);
+            Assert.Contains(null, toast.Skip(shown + 1));
+            string sheet = screens[screens.Count - 1];
+            Assert.Contains("\"Decorations for your home\"", sheet);
+            Assert.Contains("\"You have completed the Match 4 Master achievement. Display this trophy proudly in your home.\"", sheet);
         }
     }
 }
