@@ -6,9 +6,25 @@ using static PlayerRun;
 namespace Game.Tests
 {
     // E5: a won level played again from the map; its stone and the puzzle's score board keep the best score.
-    // F2: an achievement reached by play is announced. Each test is one player run from a fresh data folder; the drops were found by playing.
-    public class ProgressTests
+    // F2: an achievement reached by play is announced.
+    // Both look at one player run from a fresh data folder: Koi 1 won, won again from the map, then Koi 2 won with a screen
+    // after each drop. The drops were found by playing.
+    public class ProgressTests : IClassFixture<ProgressTests.Journey>
     {
+        public class Journey
+        {
+            public readonly List<string> Screens = PlayerRun.Screens(PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToKoi1, Drops(LevelTests.Win), ToMap,
+                Koi1AgainFromTheMap, Drops(Replay), ToMap, Koi2FromTheMap, Drops(Koi2).SelectMany(c => c == "wait 0.6" ? new[] { c, "screen" } : new[] { c }),
+                new[] { "wait 6", "click ContinueButton", "wait 1", "click ContinueButton", "wait 1", "screen" })));
+        }
+
+        private readonly List<string> screens;
+
+        public ProgressTests(Journey journey)
+        {
+            screens = journey.Screens;
+        }
+
         private static readonly string[] ToKoi1 =
         {
             "wait 6", "click PlayButton", "wait 3", "click PlayButtonStoryPage", "wait 4",
@@ -34,6 +50,11 @@ namespace Game.Tests
             "0.3538 0.4731 0.5808 0.4731 0.4731 0.3808 0.5154 0.5154 s0.5154 0.5154 0.4192 0.4192 0.4192 0.5192 0.5192 0.5192 " +
             "0.4231 0.4231 0.4231 0.5192 0.5192 0.5192 0.5192 0.5192 0.5192 0.5192 0.4231 0.4231 s0.3308 0.3308 0.3308 0.4269";
 
+        private static readonly string[] Koi2FromTheMap =
+        {
+            "click Stone_Koi_2", "wait 1", "click PlayButtonMap", "wait 6", "click BeginDropButton", "wait 22"
+        };
+
         // Koi 2, right after that replay: 20 matches of four are reached, then the level is won.
         private const string Koi2 = "s0.9808 0.5385 0.0769 s0.1346 s1 0.2308 t 0.25 s0.9038 0.2885 0.3654 s0.9808 0.4038 0.4038 s0.5 s0.8462 " +
             "s0.7692 0.2308 0.1923 0.1538 s0.5192 s0.25 s0.2885 s0.2885 s0.3077 0 s0.3654 0.0769 s0.1346 s0.0577 0.3846 " +
@@ -55,9 +76,6 @@ namespace Game.Tests
         [Fact]
         public void ReplayedLevelPutsItsBetterScoreOnTheMapStone()
         {
-            string output = PlayerRun.Run(PlayerRun.NewDataFolder(), Commands(ToKoi1, Drops(LevelTests.Win), ToMap, Koi1AgainFromTheMap, Drops(Replay), ToMap));
-            List<string> screens = Screens(output);
-
             int first = Number(screens[1], "Stone_Koi_1_Score");
             Assert.Equal(Number(screens[0], "ScoreText"), first);
             // the stone is played again and won again, for more points
@@ -76,12 +94,6 @@ namespace Game.Tests
         [Fact]
         public void AnAchievementReachedAfterObjectivesShowsItsToastOnScreenAndItsScoresheetPanel()
         {
-            string[] koi2FromTheMap = { "click Stone_Koi_2", "wait 1", "click PlayButtonMap", "wait 6", "click BeginDropButton", "wait 22" };
-            string[] panels = { "wait 6", "click ContinueButton", "wait 1", "click ContinueButton", "wait 1", "screen" };
-            IEnumerable<string> koi2 = Drops(Koi2).SelectMany(c => c == "wait 0.6" ? new[] { c, "screen" } : new[] { c });
-            List<string> screens = Screens(PlayerRun.Run(PlayerRun.NewDataFolder(),
-                Commands(ToKoi1, Drops(LevelTests.Win), ToMap, Koi1AgainFromTheMap, Drops(Replay), ToMap, koi2FromTheMap, koi2, panels)));
-
             // an objective's toast, on the replay's scoresheet
             Assert.InRange(Height(screens[2], "Earn 50 coins in a single game") ?? -1, 300, 768);
             // the achievement's toast, in Koi 2: it slides in, is held on the screen, then goes
