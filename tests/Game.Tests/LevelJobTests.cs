@@ -11,12 +11,7 @@ namespace Game.Tests
     // and the Quick Play choices, played from a fresh data folder. The drops were found by playing.
     public class LevelJobTests
     {
-        private static readonly string[] ToLevel =
-        {
-            "wait 6", "click PlayButton", "wait 3", "click PlayButtonStoryPage", "wait 4",
-            "click Stone_Koi_1", "wait 1", "click PlayButtonMap", "wait 6",
-            "click BeginDropButton", "wait 22", "click CloseTutorialButton", "wait 1"
-        };
+        internal static readonly string[] ToLevel = Commands(LevelTests.ToLevel, new[] { "click BeginDropButton", "wait 22", "click CloseTutorialButton", "wait 1" });
 
         private static string[] QuickPlay(string mode, string difficulty)
         {

@@ -8,7 +8,7 @@ using static PlayerRun;
 // A run is the same every time, so the aim of each drop (U across the jar) is fixed; the drops were found by playing.
 public class LevelTests
 {
-    private static readonly string[] ToLevel =
+    internal static readonly string[] ToLevel =
     {
         "wait 6", "click PlayButton", "wait 3", "click PlayButtonStoryPage", "wait 4",
         "click Stone_Koi_1", "wait 1", "click PlayButtonMap", "wait 6"

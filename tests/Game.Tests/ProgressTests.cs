@@ -25,11 +25,7 @@ namespace Game.Tests
             screens = journey.Screens;
         }
 
-        private static readonly string[] ToKoi1 =
-        {
-            "wait 6", "click PlayButton", "wait 3", "click PlayButtonStoryPage", "wait 4",
-            "click Stone_Koi_1", "wait 1", "click PlayButtonMap", "wait 6", "click BeginDropButton", "wait 22"
-        };
+        private static readonly string[] ToKoi1 = Commands(LevelTests.ToLevel, new[] { "click BeginDropButton", "wait 22" });
 
         private static readonly string[] Koi1AgainFromTheMap =
         {

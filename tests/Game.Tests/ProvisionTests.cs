@@ -31,11 +31,11 @@ namespace Game.Tests
 
             string output = PlayerRun.Run(dir, "wait 6", "click PlayButton", "wait 4", "click Stone_Koi_1", "wait 1", "click PlayButtonMap", "wait 2", "screen",
                 "click BuyProvisionsButton", "wait 1.5", "screen", "click BuyProvisionsButton", "wait 4", "screen");
-            List<string> screens = output.Split("\nscene ").Skip(1).ToList();
+            List<string> screens = Screens(output);
 
             // E2, D4: Play on the map does not start the level; Old Man Irving sleeps and a cup of coffee is offered
             string asleep = screens[0];
-            Assert.StartsWith("map 1", asleep);
+            Assert.StartsWith("scene map 1", asleep);
             Assert.Contains("Old Man Irving has fallen asleep.", asleep);
             Assert.Contains("[BuyProvisionsButton]", asleep);
             string offer = asleep.Split('\n').First(l => l.Contains("\"Cup of coffee "));
@@ -47,7 +47,7 @@ namespace Game.Tests
             Assert.Contains("Old Man Irving is awake", screens[1]);
             Assert.Contains("\"Play\"", screens[1]);
             Assert.Contains(screens[1].Split('\n'), l => l.StartsWith("Coins ") && l.EndsWith("\"" + (500 - price) + "\""));
-            Assert.StartsWith("simplebowl", screens[2]);
+            Assert.StartsWith("scene simplebowl", screens[2]);
             Assert.Equal(500 - price, Number(screens[2], "CoinText"));
             Assert.Contains("[BeginDropButton]", screens[2]);
         }
