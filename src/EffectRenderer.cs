@@ -543,7 +543,7 @@ public class EffectRenderer : MonoBehaviour
         int particlesDrawn = 0;
         int vertexCount = 0;
         int triangleCount = 0;
-        float deltaTime = Time.deltaTime / Time.timeScale;
+        float deltaTime = Time.unscaledDeltaTime;
 
         freeParticles.ResetEnumeration();
         numFreeParticles = 0;

@@ -178,6 +178,21 @@ public class LevelTests
     }
 
     [Fact]
+    public void SparklesOfAMatchFadeAwayWhileTheGameMenuPausesTheGame()
+    {
+        PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
+        host.Boot();
+        foreach (string command in Commands(ToLevel, Fill, new[] { "click PlayField 0.0769 0.5", "wait 1.2" }))
+            host.Execute(command);
+        Assert.True(EffectRenderer.Instance.activeParticles.Count > 0, "the match of three sparkles");
+
+        foreach (string command in new[] { "click GameMenuButton", "wait 1.5" })
+            host.Execute(command);
+        Assert.Equal(0, EffectRenderer.Instance.activeParticles.Count);
+        Assert.DoesNotContain(EffectRenderer.Instance.particleMem, p => float.IsNaN(p.alpha) || float.IsNaN(p.position.x));
+    }
+
+    [Fact]
     public void SwapButtonDropsTheNextMarbleFirst()
     {
         string[] drop = { "click PlayField 0.2308 0.5", "wait 1.5", "screen" };
