@@ -217,7 +217,7 @@ public class SpriteRender : MonoBehaviour {
 		activeSprites++;
 		dirty = true;
 		
-		return false;
+		return true;
 	}
 
 	public bool AddSpriteRotated (float x, float y, float z, float width, float height, float rotation, ref Rect uv, Color c) {		
@@ -256,7 +256,7 @@ public class SpriteRender : MonoBehaviour {
 		activeSprites++;
 		dirty = true;
 		
-		return false;
+		return true;
 	}
 
 	public bool DrawLineSegment (Vector3 start, Vector3 end, float width, ref Rect uv) {		
@@ -319,8 +319,8 @@ public class SpriteRender : MonoBehaviour {
 		start = Mathf.Clamp(start, 0, points.Length - 1);
 		end = Mathf.Clamp(end, 0, points.Length - 1);
 
-		int spans = end - start - 1;
-		if (activeSprites + spans >= maximumSprites)
+		int spans = end - start;
+		if (activeSprites + spans > maximumSprites)
 		{
 			Utils.LogError( "not drawing. Length exceeded. Active: " + activeSprites + " Length: " + (spans) + " Max: " + maximumSprites );
 			return false;

@@ -55,5 +55,26 @@ namespace Game.Tests
             Assert.False(ScreenManager.Instance.IsLandscape);
             Screen.SetResolution(1024, 768, true);
         }
+
+        [Fact]
+        public void SpritesAndLinesAreDrawnWhileTheyFitAndRefusedWhenTheBufferIsFull()
+        {
+            DataTests.FreshEngine();
+            GameObject go = new GameObject("Sprites");
+            go.AddComponent<MeshFilter>();
+            go.AddComponent<MeshRenderer>();
+            SpriteRender sprites = go.AddComponent<SpriteRender>();
+            sprites.Setup(3);
+            Rect uv = new Rect(0, 0, 1, 1);
+
+            // a line of two points is one segment
+            Vector3[] line = { Vector3.zero, new Vector3(4, 0, 0) };
+            Assert.True(sprites.DrawLine(ref line, 1, ref uv));
+            Assert.True(sprites.AddSpriteRotated(0, 0, 0, 1, 0, ref uv));
+            Assert.True(sprites.AddSpriteRotated(0, 0, 0, 1, 1, 0, ref uv, Color.white));
+            Assert.False(sprites.AddSpriteRotated(0, 0, 0, 1, 0, ref uv));
+            sprites.FinalizeSprite();
+            Assert.Equal(4f, go.GetComponent<MeshFilter>().sharedMesh.vertices[2].x, 3);
+        }
     }
 }
