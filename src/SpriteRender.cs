@@ -61,12 +61,15 @@ public class SpriteRender : MonoBehaviour {
 
 	public void Setup( int maxSprites, bool normals = false, bool colors = false )
 	{
+		if(mesh)
+			Destroy(mesh);
 		mesh = new Mesh();
 		MeshFilter mf = GetComponent<MeshFilter>();
 		if(mf)
 			mf.mesh = mesh;
 
 		maximumSprites = maxSprites;
+		calcNormals = normals;
 		vertices = new Vector3[ maxSprites * 4 ];
 		uv = new Vector2[ maxSprites * 4 ];
 		triangles = new int[ maxSprites * 6 ];
