@@ -12,19 +12,19 @@ public class AspectVisualizer : MonoBehaviour {
 		case ScreenManager.DisplayStyle.Landscape1610:
 			return 1.6f;
 		case ScreenManager.DisplayStyle.Landscape169:
-			return 1.7f;
+			return 16.0f / 9.0f;
 		case ScreenManager.DisplayStyle.Landscape32:
 			return 1.5f;
 		case ScreenManager.DisplayStyle.Landscape43:
-			return 1.3f;
+			return 4.0f / 3.0f;
 		case ScreenManager.DisplayStyle.Portrait1610:
 			return 0.625f;
 		case ScreenManager.DisplayStyle.Portrait169:
-			return 0.58823526f;
+			return 9.0f / 16.0f;
 		case ScreenManager.DisplayStyle.Portrait32:
 			return 0.6666667f;
 		case ScreenManager.DisplayStyle.Portrait43:
-			return 0.7692308f;
+			return 3.0f / 4.0f;
 		}
 		
 		// And by default... We never know anything, so use a square.
