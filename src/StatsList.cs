@@ -133,7 +133,7 @@ public class StatsList : MonoBehaviour
         }
         else
         {
-            string str = textasset.text;
+            string str = textasset.text.Replace("\r\n", "\r").Replace("\n", "\r");
             bool useBanner = false;
             while (str.Length > 0)
             {
