@@ -35,6 +35,7 @@ public class RenderTargetManager : MonoBehaviour
         if ( rtTextures[rt] != null )
         {
             rtTextures[rt].Release();
+            Destroy( rtTextures[rt] );
         }
         
         rtTextures[rt] = new RenderTexture((int)rect.x, (int)rect.y, 32, RenderTextureFormat.ARGB32);
@@ -82,6 +83,7 @@ public class RenderTargetManager : MonoBehaviour
                     try
                     {
                         rtTextures[i].Release();
+                        Destroy( rtTextures[i] );
                     }
                     catch
                     {
