@@ -5,6 +5,7 @@ public class SerializeData
 {
 	int index = 0;
 	char separator = '|';
+	char escape = '\\';
 	StringBuilder sb = new StringBuilder( 1024 );
 
 	public SerializeData() { }
@@ -21,7 +22,9 @@ public class SerializeData
 	{
 		int i = 0;
 		for( int j = 0; j < sb.Length; j++ )
-			if( sb[j] == separator )
+			if( sb[j] == escape )
+				j++;
+			else if( sb[j] == separator )
 				i++;
 		return i;
 	}
@@ -35,6 +38,11 @@ public class SerializeData
 		{
 			if( sb[i] == separator )
 				break;
+			if( sb[i] == escape && i + 1 < left )
+			{
+				rv++;
+				i++;
+			}
 			rv++;
 			i++;
 		}
@@ -86,7 +94,7 @@ public class SerializeData
 		index += l;
 		index++;
 
-		return sb.ToString( start, l );
+		return sb.ToString( start, l ).Replace( escape.ToString() + separator, separator.ToString() ).Replace( escape.ToString() + escape, escape.ToString() );
 	}
 
 	public bool HasData
@@ -140,7 +148,8 @@ public class SerializeData
 
 	public void SetString( string s )
 	{
-		sb.Append( s );
+		if( s != null )
+			sb.Append( s.Replace( escape.ToString(), escape.ToString() + escape ).Replace( separator.ToString(), escape.ToString() + separator ) );
 		sb.Append( separator );
 	}
 

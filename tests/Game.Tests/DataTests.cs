@@ -107,6 +107,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SerializedStringsKeepTheSeparatorAndTheFieldsAfterThem()
+        {
+            SerializeData data = new SerializeData();
+            data.SetString("a|b\\");
+            data.SetInt(7);
+            data.SetString("");
+            data.SetFloat(0.5f);
+
+            SerializeData read = new SerializeData(data.ToString());
+            Assert.Equal(4, read.GetNumItems());
+            Assert.Equal("a|b\\", read.GetString());
+            Assert.Equal(7, read.GetInt());
+            Assert.Equal("", read.GetString());
+            Assert.Equal(0.5f, read.GetFloat());
+            Assert.False(read.HasData);
+        }
+
+        [Fact]
         public void LevelDatabaseHoldsTwelvePuzzlesOfSixLevels()
         {
             GameDB gameDB = NewGameDB();
