@@ -26,6 +26,10 @@ public class PrefabInit : MonoBehaviour
 			s_inst = this;
 			DontDestroyOnLoad(gameObject);
 		}
+		else
+		{
+			DestroyObject(gameObject);
+		}
 	}
 
     // Use this for initialization

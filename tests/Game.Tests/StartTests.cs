@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -37,6 +38,23 @@ namespace Game.Tests
             output = PlayerRun.Run(dir, "wait 8", "click PlayButton", "wait 4");
             Assert.DoesNotContain("scene: newgame", output);
             Assert.Contains("scene: map 1", output);
+        }
+
+        [Fact]
+        public void ReturningToTheSceneOfThePrefabInitializerKeepsOneSetOfPreloadedPrefabs()
+        {
+            DataTests.FreshEngine();
+            GameObject prefab = new GameObject("Preloaded");
+            Engine.RegisterResource("rules/Preloaded", prefab);
+            Engine.RegisterScene("boot", () => new GameObject("Init").AddComponent<PrefabInit>().preloadPrefabList = new[] { prefab });
+            Engine.RegisterScene("menu", () => new GameObject("Menu"));
+
+            Engine.LoadScene("boot");
+            Engine.RunSeconds(0.1f);
+            Engine.LoadScene("menu");
+            Engine.LoadScene("boot");
+            Engine.RunSeconds(0.1f);
+            Assert.Single(Engine.AllGameObjects(), go => go.name == "Preloaded");
         }
     }
 }
