@@ -9,15 +9,15 @@ public class PrefabLoader : MonoBehaviour
 	
 	void AddLevelSpecificPrefab(GameObject obj)
 	{
-		while (levelIndex < levelList.Length)
+		int i = 0;
+		while (i < levelList.Length)
 		{
-			if (levelList[levelIndex] == null)
+			if (levelList[i] == null)
 			{
-				levelList[levelIndex] = obj;
-				levelIndex++;
+				levelList[i] = obj;
 				break;
 			}
-			levelIndex++;
+			i++;
 		}
 	}
 	
