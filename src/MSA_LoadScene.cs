@@ -4,6 +4,13 @@ using System;
 public class MSA_LoadScene : MultiStateAnimation.AnimationState {
 
     public MSA_LoadScene(String name) : base() {
-        Application.LoadLevel(name);
+        this.name = name;
     }
+
+    public override void BeginAnimation() {
+        Application.LoadLevel(name);
+        base.BeginAnimation();
+    }
+
+    private String name;
 }

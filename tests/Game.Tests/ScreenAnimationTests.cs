@@ -42,6 +42,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SceneLoadStepsLoadTheirScenesAtTheirStartTimes()
+        {
+            DataTests.FreshEngine();
+            foreach (string scene in new[] { "first", "second", "third" })
+                Engine.RegisterScene(scene, () => { });
+            Engine.LoadScene("first");
+            MultiStateAnimation animation = new GameObject("Animation").AddComponent<MultiStateAnimation>();
+            Object.DontDestroyOnLoad(animation.gameObject);
+            animation.AddAnimation(0.5f, new MSA_LoadScene("second"));
+            animation.AddAnimation(1.0f, new MSA_LoadSceneAsync("third"));
+            animation.BeginAnimation();
+
+            Engine.RunSeconds(0.4f);
+            Assert.Equal("first", Application.loadedLevelName);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal("second", Application.loadedLevelName);
+            Engine.RunSeconds(0.5f);
+            Assert.Equal("third", Application.loadedLevelName);
+        }
+
+        [Fact]
         public void DisplayStyleFollowsTheScreenShape()
         {
             DataTests.FreshEngine();
