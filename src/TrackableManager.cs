@@ -41,8 +41,8 @@ public class TrackableManager
 	}
 
 	private List list = new List();
-	private TrackableManager s_mgr;
-	public TrackableManager Instance
+	private static TrackableManager s_mgr;
+	public static TrackableManager Instance
 	{
 		get
 		{
