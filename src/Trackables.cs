@@ -16,7 +16,7 @@ public class Trackables<T>
 			if ( readOnly ) 
 				return;
 			
-			if ( value.Equals( val ) && hasValue ) 
+			if ( Equals( value, val ) && hasValue ) 
 				return; // Set was identical, check hasValue in the case val was initialized to the same by the constructor.
 
 			// Track changes
