@@ -131,7 +131,8 @@ public class GameSaver {
 
     public void AcceptTempData(State state)
     {
-        SaveData(tempData, state);
+        if (tempData != null)
+            SaveData(tempData, state);
     }
     
 	public void SaveData(string data , State state = State.LocalOnly)
