@@ -49,7 +49,7 @@ public class LoadLevelAsync : MonoBehaviour
 	public void BeginLoadLevelAsync( string levelName, float delay )
 	{
 		this.delay = delay;
-		startTime = Time.timeSinceLevelLoad + delay;
+		startTime = Time.realtimeSinceStartup + delay;
 		Utils.Log( "Request the load at " + startTime + " Current time: " + Time.realtimeSinceStartup + " Delay is: " + delay );
 		this.levelName = levelName;
 		LoadLevel();
