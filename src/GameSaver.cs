@@ -92,7 +92,7 @@ public class GameSaver {
     public string DecodeData(string data)
     {
         if( data == null || data.Length < encoderTag.Length)
-            return data ?? string.Empty;
+            return string.Empty;
             
         // make sure data isn't already encoded, data in plain text when it shouldn't be. WARNING: This code also pops up in encode data above.
         string encoderCheck = data.Substring(0, encoderTag.Length);

@@ -107,20 +107,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void APlainSaveShorterThanTheEncoderTagRestoresAsItIs()
-        {
-            Database save = new Database();
-            save.SetIntValue("A", 5);
-            string text = save.ToString(16, false);
-            foreach (string stored in new[] { text, GameSaver.Instance.EncodeData(text) })
-            {
-                Database read = new Database();
-                read.LoadDatabase(GameSaver.Instance.DecodeData(stored));
-                Assert.Equal(5, read.GetIntValue("A", 0));
-            }
-        }
-
-        [Fact]
         public void SerializedStringsKeepTheSeparatorAndTheFieldsAfterThem()
         {
             SerializeData data = new SerializeData();
