@@ -130,6 +130,7 @@ public class PathFinding : MonoBehaviour {
 
                 SearchPathInternal(startNode,searchThrough[i],ref result,result.CurrentWeight);
                 result.CurrentWeight = result.FinalWeight;
+                result.FinalWeight = float.MaxValue;
 
                 startNode = searchThrough[i];
             }
@@ -150,6 +151,7 @@ public class PathFinding : MonoBehaviour {
         result.FinalCount = 0;
         result.FinalWeight = float.MaxValue;
         result.CurrentWeight = 0;
+        result.pathArray = null;
 
         if (stateList == null)
             return;
@@ -159,6 +161,7 @@ public class PathFinding : MonoBehaviour {
             for (int j = 0; j < nodeList.Length; j++)
                 nodeList[j].Searched = false;
 
+            result.FinalWeight = float.MaxValue;
             SearchPathInternal(states[stateList[i]].start, states[stateList[i]].destination, ref result, result.CurrentWeight);
             result.CurrentWeight = result.FinalWeight;
         }
@@ -176,6 +179,7 @@ public class PathFinding : MonoBehaviour {
         result.FinalCount = 0;
         result.FinalWeight = float.MaxValue;
         result.CurrentWeight = 0;
+        result.pathArray = null;
 
         if (stateList == null)
             return;
@@ -185,6 +189,7 @@ public class PathFinding : MonoBehaviour {
             for (int j = 0; j < nodeList.Length; j++)
                 nodeList[j].Searched = false;
 
+            result.FinalWeight = float.MaxValue;
             SearchPathInternal(stateList[i].start, stateList[i].destination, ref result, result.CurrentWeight);
             result.CurrentWeight = result.FinalWeight;
         }
@@ -212,12 +217,17 @@ public class PathFinding : MonoBehaviour {
                 result.FinalCount = result.Count;
                 result.FinalWeight = weight;
             }
+            result.Count = oldCount;
             return;
         }
 
         if (nodeList[startNode].Connections == null)
+        {
+            result.Count = oldCount;
             return;
+        }
 
+        nodeList[startNode].Searched = true;
         for(int i = 0; i < nodeList[startNode].Connections.Length;++i)
         {
             int node = nodeList[startNode].Connections[i];
@@ -231,6 +241,7 @@ public class PathFinding : MonoBehaviour {
             SearchPathInternal(node,destination,ref result,weight + nodeList[node].Weight + result.SearchWeight[node]);
             nodeList[node].Searched = false;
         }
+        nodeList[startNode].Searched = false;
 
         result.Count = oldCount;
     }

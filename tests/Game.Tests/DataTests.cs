@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -146,6 +147,48 @@ namespace Game.Tests
                 (ref string key) => key == "%rulesShared%" ? "custom" : key == "%rulesCustom%" ? "C" : null);
 
             Assert.Equal("a 1st b 2nd c custom d C e %rulesNone% f 100% g", text);
+        }
+
+        // A path graph: node i weighs weights[i] and leads to the nodes of connections[i] (none: a dead end).
+        private static PathFinding Graph(float[] weights, params int[][] connections)
+        {
+            PathFinding path = new GameObject("Path").AddComponent<PathFinding>();
+            for (int i = 0; i < connections.Length; i++)
+            {
+                PathFinding.Node node = path.AllocateNode();
+                node.Weight = weights[i];
+                foreach (int c in connections[i])
+                    node.AddConnector(c);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void PathSearchFindsTheCheapestRoute()
+        {
+            FreshEngine();
+            // two-way links back to the start
+            PathFinding star = Graph(new float[] { 1, 1, 1 }, new[] { 1, 2 }, new[] { 0 }, new[] { 0 });
+            PathFinding.SearchResult result = star.CreateSearchResult();
+            star.SearchPath(0, 2, ref result, null);
+            Assert.Equal(new[] { 0, 2 }, result.GetPath().MetaData);
+
+            // through a waypoint, and as two states in a row
+            star.SearchPath(1, 2, ref result, new[] { 0 });
+            Assert.Equal(2, result.GetPath().MetaData.Last());
+            PathFinding.PathState toStart = star.AllocateState(), toEnd = star.AllocateState();
+            toStart.start = 1;
+            toEnd.destination = 1;
+            star.SearchMultiStates(new[] { toStart, toEnd }, ref result);
+            Assert.Equal(1, result.GetPath().MetaData.Last());
+
+            // a dead end (1) tried first, and a heavy destination (1) beside a longer way
+            PathFinding branches = Graph(new float[] { 1, 10, 1, 1 }, new[] { 1, 2 }, new int[0], new[] { 3 }, new[] { 1 });
+            result = branches.CreateSearchResult();
+            branches.SearchPath(0, 3, ref result, null);
+            Assert.Equal(new[] { 0, 2, 3 }, result.GetPath().MetaData);
+            branches.SearchPath(0, 1, ref result, null);
+            Assert.Equal(new[] { 0, 1 }, result.GetPath().MetaData);
         }
 
         [Fact]
