@@ -266,6 +266,7 @@ public class List
 			{
 				head.prev = null;
 				walk = head;
+				enumFirst = true;
 			}
 			return;
 		}
@@ -554,7 +555,12 @@ public class Heap : Stack
 	protected virtual object Alloc()
 	{
 		if( IsEmpty )
-			return CreateItem();
+		{
+			HeapElement hE = new HeapElement();
+			hE.data = CreateItem();
+			emptyElements.Push( hE );
+			return hE.data;
+		}
 
 		HeapElement hEl = Pop() as HeapElement;
 		emptyElements.Push( hEl );

@@ -192,6 +192,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ListEnumerationAndBallHeapKeepEveryElement()
+        {
+            FreshEngine();
+            List list = new List();
+            foreach (string name in new[] { "a", "b", "c" })
+                list.InsertTail(new List.KeyElement(name));
+            string visited = "";
+            list.EnumerateWithCallback(e =>
+            {
+                visited += ((List.KeyElement)e).Name;
+                if (visited == "a")
+                    list.Remove(e);
+            });
+            Assert.Equal("abc", visited);
+
+            // a heap of one ball asked for two: both are in use until freed
+            GameObject ball = new GameObject("Ball");
+            ball.AddComponent<BallDescriptor>();
+            BallHeap heap = new BallHeap { ballObject = ball };
+            heap.InitializeHeap(1);
+            BallDescriptor first = heap.Alloc(), second = heap.Alloc();
+            Assert.Equal(new[] { first, second }, heap.UsedBallList);
+            heap.Free(second);
+            Assert.Equal(new[] { first }, heap.UsedBallList);
+            heap.Free(first);
+            Assert.Equal(0, heap.GetNumUsedBalls());
+        }
+
+        [Fact]
         public void IntervalRunsOutForwardAndWhenLooping()
         {
             FreshEngine();
