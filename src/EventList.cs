@@ -56,7 +56,7 @@ public class EventList
 				eventList.Remove( item );
 				eventList.ResetEnumeration();
 			}
-			else
+			else if( pt == PurgeType.Before )
 				return;
 		}
 	}
@@ -127,8 +127,9 @@ public class EventList
 					if( item.actionCallback != null )
 						item.actionCallback();
 				}
-				catch
+				catch( System.Exception e )
 				{
+					Debug.LogError( e );
 				}
 			}
 			else

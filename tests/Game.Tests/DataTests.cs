@@ -221,6 +221,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventListPurgesTheEventsAfterATime()
+        {
+            FreshEngine();
+            EventList events = new EventList();
+            string fired = "";
+            foreach (int second in new[] { 1, 2, 3 })
+                events.AddTimedEvent(second, data => fired += data, second);
+            events.Purge(1.5f, EventList.PurgeType.After);
+            events.SetTimerOffset(100);
+            events.ProcessEventList();
+            Assert.Equal("1", fired);
+        }
+
+        [Fact]
         public void IntervalRunsOutForwardAndWhenLooping()
         {
             FreshEngine();
