@@ -221,7 +221,7 @@ public class Utils
 
     public static bool IsPointOverObject(GameObject obj, Vector3 pos)
     {
-        return (obj == GetMouseOverObject());
+        return (obj == GetMouseOverObject(pos));
     }
 
     public static GameObject GetMouseOverObject(Vector3 pos)
@@ -432,7 +432,7 @@ public class Utils
         float d1 = a1 - a2;
         float d2 = a1 + 360 - a2;
 
-        if (d2 < d1)
+        if (d2 < -d1)
             return -d2;
         else
             return d1;
@@ -505,7 +505,7 @@ public class Utils
 		for (int j = 0;j < num;j++)
 		{
 			val -= probability[j];
-			if (val <= 0)
+			if (val < 0)
 				return j;
 		}
 		return 0;
@@ -712,8 +712,8 @@ public class Utils
         if (!loggingEnabled)
             return;
 
-        string formattedString = string.Format(format, parameters);
-        formattedString = string.Format("{0:000000} Error: " + formattedString, Time.realtimeSinceStartup);
+        string formattedString = (parameters != null && parameters.Length > 0) ? string.Format(format, parameters) : format;
+        formattedString = string.Format("{0:000000} Error: {1}", Time.realtimeSinceStartup, formattedString);
         Debug.LogError(formattedString);
     }
 
@@ -740,7 +740,7 @@ public class Utils
         for (int j = 0; j < probability.Length; j++)
         {
             val -= probability[j];
-            if (val <= 0)
+            if (val < 0)
                 return j;
         }
         return 0;

@@ -235,6 +235,63 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PointerTestsUseTheGivenPointAndCamera()
+        {
+            FreshEngine();
+            Camera gui = new GameObject("GuiCamera").AddComponent<Camera>();
+            Camera side = new GameObject("SideCamera").AddComponent<Camera>();
+            gui.orthographic = side.orthographic = true;
+            gui.transform.position = new Vector3(0, 0, -10);
+            side.transform.position = new Vector3(5, 0, -10);
+            Utils.SetGUICamera(gui);
+            GameObject box = new GameObject("Box");
+            box.transform.position = new Vector3(5, 0, 0);
+            box.AddComponent<BoxCollider>();
+            Engine.SetMousePosition(new Vector3(512, 384, 0));
+
+            Assert.False(Utils.IsMouseOverObject(box));
+            Assert.True(Utils.IsMouseOverObject(box, side));
+            Assert.True(Utils.IsPointOverObject(box, new Vector3(5, 0, 0)));
+        }
+
+        [Fact]
+        public void WeightedPicksAnglesAndErrorLines()
+        {
+            FreshEngine();
+            int[] even = { 1, 1 }, last = { 0, 1 };
+            int[] picks = new int[2];
+            for (int i = 0; i < 40; i++)
+            {
+                picks[Utils.GetProbabilityIndex(even)]++;
+                picks[Utils.GetProbabilityIndex(ref even)]++;
+                Assert.Equal(1, Utils.GetProbabilityIndex(last));
+                Assert.Equal(1, Utils.GetProbabilityIndex(ref last));
+            }
+            Assert.InRange(picks[1], 20, 60);
+
+            Assert.Equal(20f, Math.Abs(Utils.MinDistanceBetweenAngles(10, 350)));
+            Assert.Equal(20f, Math.Abs(Utils.MinDistanceBetweenAngles(350, 10)));
+            Assert.Equal(10f, Math.Abs(Utils.MinDistanceBetweenAngles(10, 20)));
+
+            TextWriter error = Console.Error;
+            StringWriter written = new StringWriter();
+            Console.SetError(written);
+            Utils.IsLoggingEnabled = true;
+            try
+            {
+                Utils.Assert(false, "Stone {1} missing");
+                Utils.LogError("Unable to find puzzle database: {koi}");
+            }
+            finally
+            {
+                Utils.IsLoggingEnabled = false;
+                Console.SetError(error);
+            }
+            Assert.Contains("Error: ASSERT: Stone {1} missing", written.ToString());
+            Assert.Contains("Error: Unable to find puzzle database: {koi}", written.ToString());
+        }
+
+        [Fact]
         public void IntervalRunsOutForwardAndWhenLooping()
         {
             FreshEngine();
