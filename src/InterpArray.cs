@@ -55,7 +55,7 @@ public class InterpArray
 		get { return length; }
 		set
 		{
-			Utils.Assert(start + length < arraySize, "new length will exceed array boundaries");
+			Utils.Assert(start + value <= arraySize, "new length will exceed array boundaries");
 			length = value;
 			UpdateStep();
 		}

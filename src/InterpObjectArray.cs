@@ -26,7 +26,7 @@ public class InterpObjectArray : Timers.Interval
 		float newT;
 		if (interp.Interpolate(t, out index, out newT))
 			return index;
-		return 0;
+		return array.Length - 1;
 	}
 	
 	public Vector3 GetValue(float t)
