@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -164,6 +165,148 @@ namespace Game.Tests
                 (ref string key) => key == "%rulesShared%" ? "custom" : key == "%rulesCustom%" ? "C" : null);
 
             Assert.Equal("a 1st b 2nd c custom d C e %rulesNone% f 100% g", text);
+        }
+
+        // A path graph: node i weighs weights[i] and leads to the nodes of connections[i] (none: a dead end).
+        private static PathFinding Graph(float[] weights, params int[][] connections)
+        {
+            PathFinding path = new GameObject("Path").AddComponent<PathFinding>();
+            for (int i = 0; i < connections.Length; i++)
+            {
+                PathFinding.Node node = path.AllocateNode();
+                node.Weight = weights[i];
+                foreach (int c in connections[i])
+                    node.AddConnector(c);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void PathSearchFindsTheCheapestRoute()
+        {
+            FreshEngine();
+            // two-way links back to the start
+            PathFinding star = Graph(new float[] { 1, 1, 1 }, new[] { 1, 2 }, new[] { 0 }, new[] { 0 });
+            PathFinding.SearchResult result = star.CreateSearchResult();
+            star.SearchPath(0, 2, ref result, null);
+            Assert.Equal(new[] { 0, 2 }, result.GetPath().MetaData);
+
+            // through a waypoint, and as two states in a row
+            star.SearchPath(1, 2, ref result, new[] { 0 });
+            Assert.Equal(2, result.GetPath().MetaData.Last());
+            PathFinding.PathState toStart = star.AllocateState(), toEnd = star.AllocateState();
+            toStart.start = 1;
+            toEnd.destination = 1;
+            star.SearchMultiStates(new[] { toStart, toEnd }, ref result);
+            Assert.Equal(1, result.GetPath().MetaData.Last());
+
+            // a dead end (1) tried first, and a heavy destination (1) beside a longer way
+            PathFinding branches = Graph(new float[] { 1, 10, 1, 1 }, new[] { 1, 2 }, new int[0], new[] { 3 }, new[] { 1 });
+            result = branches.CreateSearchResult();
+            branches.SearchPath(0, 3, ref result, null);
+            Assert.Equal(new[] { 0, 2, 3 }, result.GetPath().MetaData);
+            branches.SearchPath(0, 1, ref result, null);
+            Assert.Equal(new[] { 0, 1 }, result.GetPath().MetaData);
+        }
+
+        [Fact]
+        public void ListEnumerationAndBallHeapKeepEveryElement()
+        {
+            FreshEngine();
+            List list = new List();
+            foreach (string name in new[] { "a", "b", "c" })
+                list.InsertTail(new List.KeyElement(name));
+            string visited = "";
+            list.EnumerateWithCallback(e =>
+            {
+                visited += ((List.KeyElement)e).Name;
+                if (visited == "a")
+                    list.Remove(e);
+            });
+            Assert.Equal("abc", visited);
+
+            // a heap of one ball asked for two: both are in use until freed
+            GameObject ball = new GameObject("Ball");
+            ball.AddComponent<BallDescriptor>();
+            BallHeap heap = new BallHeap { ballObject = ball };
+            heap.InitializeHeap(1);
+            BallDescriptor first = heap.Alloc(), second = heap.Alloc();
+            Assert.Equal(new[] { first, second }, heap.UsedBallList);
+            heap.Free(second);
+            Assert.Equal(new[] { first }, heap.UsedBallList);
+            heap.Free(first);
+            Assert.Equal(0, heap.GetNumUsedBalls());
+        }
+
+        [Fact]
+        public void EventListPurgesTheEventsAfterATime()
+        {
+            FreshEngine();
+            EventList events = new EventList();
+            string fired = "";
+            foreach (int second in new[] { 1, 2, 3 })
+                events.AddTimedEvent(second, data => fired += data, second);
+            events.Purge(1.5f, EventList.PurgeType.After);
+            events.SetTimerOffset(100);
+            events.ProcessEventList();
+            Assert.Equal("1", fired);
+        }
+
+        [Fact]
+        public void PointerTestsUseTheGivenPointAndCamera()
+        {
+            FreshEngine();
+            Camera gui = new GameObject("GuiCamera").AddComponent<Camera>();
+            Camera side = new GameObject("SideCamera").AddComponent<Camera>();
+            gui.orthographic = side.orthographic = true;
+            gui.transform.position = new Vector3(0, 0, -10);
+            side.transform.position = new Vector3(5, 0, -10);
+            Utils.SetGUICamera(gui);
+            GameObject box = new GameObject("Box");
+            box.transform.position = new Vector3(5, 0, 0);
+            box.AddComponent<BoxCollider>();
+            Engine.SetMousePosition(new Vector3(512, 384, 0));
+
+            Assert.False(Utils.IsMouseOverObject(box));
+            Assert.True(Utils.IsMouseOverObject(box, side));
+            Assert.True(Utils.IsPointOverObject(box, new Vector3(5, 0, 0)));
+        }
+
+        [Fact]
+        public void WeightedPicksAnglesAndErrorLines()
+        {
+            FreshEngine();
+            int[] even = { 1, 1 }, last = { 0, 1 };
+            int[] picks = new int[2];
+            for (int i = 0; i < 40; i++)
+            {
+                picks[Utils.GetProbabilityIndex(even)]++;
+                picks[Utils.GetProbabilityIndex(ref even)]++;
+                Assert.Equal(1, Utils.GetProbabilityIndex(last));
+                Assert.Equal(1, Utils.GetProbabilityIndex(ref last));
+            }
+            Assert.InRange(picks[1], 20, 60);
+
+            Assert.Equal(20f, Math.Abs(Utils.MinDistanceBetweenAngles(10, 350)));
+            Assert.Equal(20f, Math.Abs(Utils.MinDistanceBetweenAngles(350, 10)));
+            Assert.Equal(10f, Math.Abs(Utils.MinDistanceBetweenAngles(10, 20)));
+
+            TextWriter error = Console.Error;
+            StringWriter written = new StringWriter();
+            Console.SetError(written);
+            Utils.IsLoggingEnabled = true;
+            try
+            {
+                Utils.Assert(false, "Stone {1} missing");
+                Utils.LogError("Unable to find puzzle database: {koi}");
+            }
+            finally
+            {
+                Utils.IsLoggingEnabled = false;
+                Console.SetError(error);
+            }
+            Assert.Contains("Error: ASSERT: Stone {1} missing", written.ToString());
+            Assert.Contains("Error: Unable to find puzzle database: {koi}", written.ToString());
         }
 
         [Fact]
