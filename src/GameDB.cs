@@ -821,7 +821,7 @@ public class GameDB : MonoBehaviour
 		currentLevelDB = currentPuzzleDB.GetSubDB(index);
 		currentLevelIndex = index;
 		
-		currentLevelDBNamePath = SubDBKeyName(currentLevelDB);
+		currentLevelDBNamePath = currentLevelDB != null ? SubDBKeyName(currentLevelDB) : null;
 		
 		
 		isFreestyle = false;

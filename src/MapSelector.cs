@@ -262,7 +262,7 @@ public class MapSelector : MonoBehaviour
 				
 				if (count-1 >= stones.Length) {
 					Utils.Log("Done processing stones at index: " + (count-1));
-					return;
+					break;
 				}
 				
 				GameDB.Instance.SetLevelDB(i);
@@ -288,7 +288,7 @@ public class MapSelector : MonoBehaviour
 			}
 		}
 		currentIndex = Mathf.Clamp(GameDB.Instance.NextLevelIndex, 0, stones.Length-1);
-		if (currentIndex >= stones.Length) {
+		if (GameDB.Instance.NextLevelIndex >= stones.Length) {
 			CurrentLevelIndex = stones.Length-1;
 			GameDB.Instance.NextLevelIndex = currentIndex;
 		}

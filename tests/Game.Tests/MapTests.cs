@@ -51,6 +51,32 @@ namespace Game.Tests
             Assert.DoesNotContain(Engine.AllGameObjects(), go => go.name.StartsWith("MonkeyKing"));
         }
 
+        // A map that holds fewer stones than the database has levels still opens at the next level (E1)
+        [Fact]
+        public void AMapWithFewerStonesThanLevelsOpensAtTheNextLevel()
+        {
+            PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
+            host.Boot();
+            Engine.SceneLoaded += name =>
+            {
+                MapSelector map = Object.FindObjectOfType<MapSelector>();
+                if (map != null)
+                    map.stones = map.stones[..24];
+            };
+            host.Execute("wait 8");
+            GameDB.Instance.NextLevelIndex = 3;
+            foreach (string command in new[] { "click PlayButton", "wait 4", "click PlayButtonStoryPage", "wait 4" })
+                host.Execute(command);
+
+            Assert.Equal("map 1", Application.loadedLevelName);
+            Assert.Equal(3, MapSelector.Instance.CurrentLevelIndex);
+            Assert.True(MapSelector.Instance.stones[3].isNext);
+
+            // a level that the puzzle lacks is not set
+            GameDB.Instance.SetPuzzle("Koi");
+            Assert.False(GameDB.Instance.SetLevelDB(6));
+        }
+
         [Fact]
         public void ThePageButtonsMoveBetweenMapPages()
         {
