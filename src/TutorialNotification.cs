@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // The tutorial pop-up: the tutorial's text and image, and an arrow at each place it points to.
-// Closing it completes the tutorial; it closes by itself once the tutorial is completed or may no longer show.
+// Closing it completes the tutorial; it closes by itself once the tutorial is completed, or may no longer show (then it
+// waits to show again).
 public class TutorialNotification : MonoBehaviour
 {
 	public LocalizeText text;
@@ -52,6 +53,15 @@ public class TutorialNotification : MonoBehaviour
 	void Update()
 	{
 		if (item != null && (item.IsCompleted || !item.IsOkToShow))
+		{
+			// one that may no longer show is put off, not completed
+			if (!item.IsCompleted)
+			{
+				item.IsShowing = false;
+				item.NotifyHide();
+				item = null;
+			}
 			DismissNotification();
+		}
 	}
 }

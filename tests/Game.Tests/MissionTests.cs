@@ -144,6 +144,16 @@ namespace Game.Tests
 
             tutorials.FindNextItem();
             Assert.Same(bomb, tutorials.GetCurrent());
+
+            // One that may no longer show closes by itself and waits to show again
+            bomb.IsShowing = true;
+            popup = new GameObject("Tutorial").AddComponent<TutorialNotification>();
+            popup.SetTutorialInfo(bomb);
+            bomb.IsOkToShow = false;
+            Engine.Frame();
+            Assert.True(popup == null);
+            Assert.False(bomb.IsCompleted || bomb.IsShowing);
+            bomb.IsOkToShow = true;
             bomb.IsCompleted = true;
             tutorials.FindNextItem();
             Assert.Same(coins, tutorials.GetCurrent());
