@@ -162,7 +162,7 @@ public class BRAVONORMissions : MonoBehaviour
 		Drop100MarblesInGame = MissionManager.Instance.AddMission(new MissionItem(GameDB.Instance.UserDB, "missiondrop100", marbleMaterial, 0, 100, MissionItem.DifficultyType.Beginner));
 
 		//Sharp Shooter
-		Match3Locks10 = MissionManager.Instance.AddMission(new MissionItem(GameDB.Instance.UserDB, "missionunlock10", marbleMaterial, 0, 10, MissionItem.DifficultyType.Beginner));
+		Match3Locks10 = MissionManager.Instance.AddMission(new MissionBuyBomb(GameDB.Instance.UserDB, "missionunlock10", marbleMaterial, 0, 10, MissionItem.DifficultyType.Beginner, null));
 		Drop200Marbles = MissionManager.Instance.AddMission(new MissionItem(GameDB.Instance.UserDB, "missiondrop200", marbleMaterial, 0, 200, MissionItem.DifficultyType.Beginner, Drop100MarblesInGame));
 		Bomb10Locks = MissionManager.Instance.AddMission(new MissionBuyBomb(GameDB.Instance.UserDB, "missionbomb10", bombMaterial, 0, 10, MissionItem.DifficultyType.Beginner, Bomb5Locks));
 		Match53 = MissionManager.Instance.AddMission(new MissionItem(GameDB.Instance.UserDB, "missionmatch53", marbleMaterial, 0, 3, MissionItem.DifficultyType.Beginner));
@@ -177,7 +177,7 @@ public class BRAVONORMissions : MonoBehaviour
 		Laser20Times = MissionManager.Instance.AddMission(new MissionItem(GameDB.Instance.UserDB, "missionlaser20times", laserMaterial, 0, 20, MissionItem.DifficultyType.Beginner, Laser10Times));
 		Bomb20Locks = MissionManager.Instance.AddMission(new MissionBuyBomb(GameDB.Instance.UserDB, "missionbomb20", bombMaterial, 0, 20, MissionItem.DifficultyType.Beginner, Bomb15Locks));
 		Fire10Frozen = MissionManager.Instance.AddMission(new MissionBuyFire(GameDB.Instance.UserDB, "missionfire10", fireMaterial, 0, 10, MissionItem.DifficultyType.Beginner, Fire5Frozen));
-		Cascade10 = MissionManager.Instance.AddMission(new MissionItem(GameDB.Instance.UserDB, "missionCascade10", marbleMaterial, 0, 10, MissionItem.DifficultyType.Beginner, Cascade10));
+		Cascade10 = MissionManager.Instance.AddMission(new MissionItem(GameDB.Instance.UserDB, "missionCascade10", marbleMaterial, 0, 10, MissionItem.DifficultyType.Beginner, Cascade5));
 
 		//Accurate
 		Match3Frozen10 = MissionManager.Instance.AddMission(new MissionBuyFire(GameDB.Instance.UserDB, "missionThaw10", marbleMaterial, 0, 10, MissionItem.DifficultyType.Beginner, null));

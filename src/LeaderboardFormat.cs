@@ -32,7 +32,7 @@ public class LeaderboardFormat : MonoBehaviour
 						val.text += "/" + Utils.FormatTime((int)overallBestTime) + "*";
 					}
 				}
-				else
+				else if( val )
 				{
 					val.text = "-- : --";
 				}
@@ -46,7 +46,7 @@ public class LeaderboardFormat : MonoBehaviour
 				{
 					val.text =	gamesWon.ToString();
 				}
-				else
+				else if( val )
 				{
 					val.text = "-----";
 				}

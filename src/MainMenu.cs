@@ -21,7 +21,7 @@ public class MainMenu : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-#if (!(UNITY_IPHONE || UNITY_ANDROID || UNITY_BLACKBERRY))
+#if (UNITY_IPHONE || UNITY_ANDROID || UNITY_BLACKBERRY)
 		if (Application.platform == RuntimePlatform.Android && GuiManager.IsKeyPressed(KeyCode.Escape))
    			Application.Quit();
 #endif
