@@ -41,7 +41,7 @@ public class ScrollArea : GuiObject {
 	public int momentumFramesToPoll =  5;
 	bool momentumStarted = false;
 	Vector3 currentMomentum = Vector3.zero;
-	Queue<Vector3> momentumBuffer;
+	Queue<Vector3> momentumBuffer = new Queue<Vector3>();
 	
 	/// <summary>
 	/// The key (under ProfileManager) which the Scroll value will be stored under
@@ -291,7 +291,7 @@ public class ScrollArea : GuiObject {
 		end.y	= align.LayoutBounds.center.y - (align.LayoutBounds.extents.y - CameraActor.GetComponent<Camera>().orthographicSize);
 		cameraActor.startPos = start;
 		
-		if ( align.LayoutBounds.size.y > CameraActor.GetComponent<Camera>().orthographicSize )
+		if ( align.LayoutBounds.size.y > CameraActor.GetComponent<Camera>().orthographicSize*2f )
 		{
 			T = 0f;
 			cameraActor.endPos = end;
@@ -420,15 +420,15 @@ public class ScrollArea : GuiObject {
 		{
 			currentMomentum = Vector3.zero;
 			int queueSize = momentumBuffer.Count;
-			if ( queueSize == 0 )
-				return;
-			
-			for ( int i=0; i < queueSize; i++ )
+			if ( queueSize > 0 )
 			{
-				currentMomentum += momentumBuffer.Dequeue();
+				for ( int i=0; i < queueSize; i++ )
+				{
+					currentMomentum += momentumBuffer.Dequeue();
+				}
+				currentMomentum /= (float)queueSize;
+				momentumStarted = true;
 			}
-			currentMomentum /= (float)queueSize;
-			momentumStarted = true;
 		}
 
 		lastPressed = false;
@@ -550,6 +550,9 @@ public class ScrollArea : GuiObject {
 
 	void OnApplicationFocus(bool focus)
 	{
+		if (virtualWindow == false)
+			return;
+
 		// just needs to check that this is valid
 		if (virtualWindowCamera.GetComponent<Camera>().targetTexture == null)
 		{
@@ -562,6 +565,9 @@ public class ScrollArea : GuiObject {
 	
 	void OnApplicationResume()
 	{
+		if (virtualWindow == false)
+			return;
+
 		// just needs to check that this is valid
 		if (virtualWindowCamera.GetComponent<Camera>().targetTexture == null)
 		{
@@ -660,6 +666,13 @@ public class ScrollArea : GuiObject {
 	
 	void OnDestroy()
 	{
+		DialogController parentDialog = DialogController.GetParentDialog(gameObject);
+		if ( parentDialog != null )
+			parentDialog.DialogOpenEvent -= NotifyOpenDialog;
+
+		if ( TabManager.GetTabManager(gameObject) != null )
+			TabManager.GetTabManager(gameObject).switchTabEvent -= NotifySwitchTabs;
+
 		if ( virtualWindowCamera )
 		{
 			DestroyObject(virtualWindowCamera.gameObject);
