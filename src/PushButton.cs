@@ -193,7 +193,7 @@ public class PushButton : GuiObject
 		DoUpdateButtonState();
 
         if (respondToKey == KeyCode.None) { return; }
-        if (GuiManager.IsKeyPressed(respondToKey))
+        if (Active && visible && GuiManager.IsKeyPressed(respondToKey))
         {
             DoButtonAction();
         }
