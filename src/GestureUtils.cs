@@ -94,22 +94,22 @@ public class GestureUtils
 			{
 				if (Vector2.Dot (touchDir1, Vector2.up) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollVertical, padd.magnitude	/ Mathf.Min(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollVertical, padd.magnitude	/ Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 				else if (Vector2.Dot (touchDir1, -Vector2.up) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollVertical, -padd.magnitude / Mathf.Min(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollVertical, -padd.magnitude / Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 				else if (Vector2.Dot (touchDir1, -Vector2.right) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollHorizontal, -padd.magnitude / Mathf.Min(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollHorizontal, -padd.magnitude / Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 				else if (Vector2.Dot (touchDir1, Vector2.right) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollHorizontal, padd.magnitude	/ Mathf.Min(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollHorizontal, padd.magnitude	/ Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 			}
@@ -135,7 +135,7 @@ public class GestureUtils
 				
 				if (dot1 <= -0.6f && dot2 >= 0.6f)
 				{
-						float scale = p.magnitude / Mathf.Min(72, Screen.dpi);
+						float scale = p.magnitude / Mathf.Max(72, Screen.dpi);
 					if (dot3 > 0)
 					{
 							rval.Add (new GestureResult (Gesture.PinchZoomOut, scale));
@@ -151,7 +151,7 @@ public class GestureUtils
 				{
 					Vector3 dir1 = touchDir1;
 					Vector3 dir2 = planarDirection;
-					float scale = Mathf.Max(touches[0].direction.magnitude, touches[1].direction.magnitude) / Mathf.Min(72, Screen.dpi);
+					float scale = Mathf.Max(touches[0].direction.magnitude, touches[1].direction.magnitude) / Mathf.Max(72, Screen.dpi);
 					float d = Vector3.Cross (dir1, dir2).z;
 					if( d > 0)
 					{
