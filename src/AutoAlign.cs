@@ -131,7 +131,7 @@ public class AutoAlign : MonoBehaviour
 
         if (rc.size.x < minWidth || rc.size.y < minHeight)
         {
-            Bounds b = new Bounds(obj.transform.position, new Vector3(minWidth/2.0f, minHeight/2.0f, 0));
+            Bounds b = new Bounds(obj.transform.position, new Vector3(minWidth, minHeight, 0));
             rc.Encapsulate(b);
         }
 
@@ -239,7 +239,7 @@ public class AutoAlign : MonoBehaviour
                         y += spaceY;
 
                     if (space == Spacing.Absolute)
-                        y += spaceY;
+                        y -= h;
 
                     if (space == Spacing.Absolute)
                         y += bounds.size.y;
@@ -301,7 +301,12 @@ public class AutoAlign : MonoBehaviour
         if (horizontalAnchor == HAnchor.Center)
             screenPos.x -= size.x / 2.0f;
         if (horizontalAnchor == HAnchor.Right)
-            screenPos.x -= size.x / 2.0f;
+        {
+            if (align == Alignment.VerticalUp || align == Alignment.VerticalDown)
+                screenPos.x -= size.x / 2.0f;
+            else
+                screenPos.x -= size.x;
+        }
 
         if (verticalAnchor == VAnchor.Bottom)
         {
