@@ -119,6 +119,8 @@ public class GuiTextEntry : GuiObject
 				builder.Append( value.ToUpper() );
 			else
 				builder.Append( value );
+			if( builder.Length > maxStringLength )
+				builder.Length = maxStringLength;
 			pos = Mathf.Clamp( pos, 0, builder.Length );
 			if( text )
 			    text.Text = builder.ToString();
@@ -178,7 +180,7 @@ public class GuiTextEntry : GuiObject
 			{	
 				string tocompare = string.Empty;
 				
-				for( int i = 0; i < builder.Length; i++ )
+				for( int i = 0; i < pos; i++ )
 				{
 					tocompare += "*";
 				}
@@ -299,7 +301,7 @@ public class GuiTextEntry : GuiObject
         
         if ( !Utils.IsUnityEditor )
         {
-		    if( keyboard != null && keyboard.done )
+		    if( keyboard != null && keyboard.done && !keyboard.wasCanceled )
 		    {
                 if (string.IsNullOrEmpty(excludedCharacters))
                 {
@@ -324,8 +326,11 @@ public class GuiTextEntry : GuiObject
 			    }
                 return;
 		    }
-		    else if( keyboard != null && keyboard.done )
+		    else if( keyboard != null && keyboard.wasCanceled )
 		    {
+                hasInput = false;
+                keyboard = null;
+			    GuiManager.Instance.TextFocus = null;
 			    if( escAutoPush != null )
 			    {
 				    escAutoPush.DoButtonAction();

@@ -293,6 +293,7 @@ namespace UnityEngine
     {
         public string text;
         public bool done;
+        public bool wasCanceled;
         public static bool visible { get { return false; } }
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert)
