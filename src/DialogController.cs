@@ -206,7 +206,10 @@ public class DialogController : MonoBehaviour
 			return;
 		}
 		
-		GuiManager.Instance.AbortGuiTracking();
+		if(GuiManager.Instance != null)
+		{
+			GuiManager.Instance.AbortGuiTracking();
+		}
 
 		if (!timer.IsTimerRunning || timer.IsDone)
 		{
@@ -230,7 +233,8 @@ public class DialogController : MonoBehaviour
 	}
 	void OnDisable()
 	{
-		s_DlgController = null;
+		if(s_DlgController == this)
+			s_DlgController = null;
 	}
 
 	public bool IsAnimating

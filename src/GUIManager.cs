@@ -974,7 +974,8 @@ public class GuiManager : MonoBehaviour
 		}
 		
 		if(InputStyle == GUIInputStyle.Controller &&
-				controllerFocusObject != null && InteractionMode == UIInteractionMode.UIInteraction)
+				controllerFocusObject != null && InteractionMode == UIInteractionMode.UIInteraction &&
+				ControllerManager.Instance != null)
 		{
 			bool didRepeat = (Time.realtimeSinceStartup - lastRepeat > .25f);
 			if(ControllerManager.Instance.Controller.xAxis > -.5f && 
