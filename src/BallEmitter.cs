@@ -177,6 +177,8 @@ public class BallEmitter : MonoBehaviour {
 		{
 			foreach(BallDescriptor desc in marbleList)
 			{
+				if (!desc)
+					continue;
 				Vector3 marblePos = desc.gameObject.transform.position;
 				if (Mathf.Approximately(marblePos.x, marbleX))
 				{
@@ -489,7 +491,7 @@ public class BallEmitter : MonoBehaviour {
 			}
 		}
 		
-		if (iterations == 200)
+		if (counter < info.numPuzzlePieces)
 		{
 			Utils.LogError("Unable to find sufficient puzzle marbles");
             // try again
