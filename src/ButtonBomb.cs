@@ -45,7 +45,7 @@ public class ButtonBomb : PushButton
     }
     if (item != null)
     {
-      IsActive = item.CanPurchaseItem;
+      IsActive = item.CanPurchaseItem && !DropController.Instance.IsGameOver();
     }
     if (!DropController.Instance.IsOkToStartGame)
     {
@@ -164,6 +164,7 @@ public class ButtonBomb : PushButton
     explosionPoint = ball.gameObject.transform.position;
     explosionPoint.z = -1f;
     Utils.InstantiateAsChild(largeFlame, explosionPoint, BallRenderer.Instance.gameObject);
+    BallRenderer.Instance.EnumActiveBalls(FindFrozen);
     BallRenderer.Instance.EnumActiveBalls(DoExplosion);
     MeltThisBall(ball);
     item.PurchaseItem();

@@ -45,7 +45,7 @@ public class ButtonFire : PushButton
     }
     if (item != null)
     {
-      IsActive = item.CanPurchaseItem;
+      IsActive = item.CanPurchaseItem && !DropController.Instance.IsGameOver();
     }
 
     if (!DropController.Instance.IsOkToStartGame)
@@ -153,6 +153,7 @@ public class ButtonFire : PushButton
     explosionPoint.z = -1f;
     Utils.Log("Instantiate large flame at " + ball.RenderPosition);
     Utils.InstantiateAsChild(largeFlame, explosionPoint, BallRenderer.Instance.gameObject);
+    BallRenderer.Instance.EnumActiveBalls(FindFrozen);
     BallRenderer.Instance.EnumActiveBalls(DoExplosion);
     Utils.Log("Lock search returned " + totalballs + " balls locked");
     MeltThisBall(ball);
