@@ -367,7 +367,7 @@ public class LevelState : MonoBehaviour {
             Score5000.Instance.Count++;
         }
 
-        if(this.TotalScore >= 5000)
+        if(this.TotalScore >= 8000)
         {
             BRAVONORMissions.Score8k.Incr();
         }
