@@ -114,7 +114,11 @@ public class MultiTouchEffect : MonoBehaviour
 					mPos.x + 1.0f, mPos.y + 1.0f);
 			}
 		}
-		if (!inPlayfield) return;
+		if (!inPlayfield)
+		{
+			activateAction = false;
+			return;
+		}
 
 		hits = Physics.RaycastAll(mRay);
 		foreach (RaycastHit hit in hits)
