@@ -642,6 +642,7 @@ public class DropController : MonoBehaviour
                 gameOverTime = Time.timeSinceLevelLoad;
                 GameAudio.PlaySoundEffect(GameAudio.SoundEffect.YouWinRace, 1);
                 LevelState.Instance.AddTimedEvent(1.5f, LoadScoresheet);
+                return true;
             }
         }
         return false;
@@ -823,7 +824,7 @@ public class DropController : MonoBehaviour
                 joystickInput = true;
             }
 
-            vPos.x = Mathf.Clamp(vPos.x, -playAreaWidth, playAreaWidth);
+            x = Mathf.Clamp(x, -playAreaWidth, playAreaWidth);
             vPos.x = x;
             vPos.z = 0;
 
@@ -958,8 +959,9 @@ public class DropController : MonoBehaviour
                 }
             }
         }
-        catch
+        catch (Exception e)
         {
+            Utils.LogError("DropController.Update threw an exception: " + e.Message + " at " + e.StackTrace);
             if (debugMesh)
             {
                 debugMesh.text = "Someone threw an exception";
