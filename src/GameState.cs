@@ -101,10 +101,10 @@ public class GameState : MonoBehaviour {
 	
 	//Allowed number to be playing simultaneously at any time
 	private float timeSinceReward = 0.0f;
-	private AudioSource[] posAudio;
-	private AudioSource[] posAudio4;
-	private AudioSource[] posAudio5;
-	private AudioSource[] negAudio;
+	private AudioSource[] posAudio = new AudioSource[c_MaxPosAudio];
+	private AudioSource[] posAudio4 = new AudioSource[c_MaxPosAudio];
+	private AudioSource[] posAudio5 = new AudioSource[c_MaxPosAudio];
+	private AudioSource[] negAudio = new AudioSource[c_MaxNegAudio];
 	
 	//Next sounds in queue to be played
 	private int nextPosAudio = 0;
