@@ -75,7 +75,7 @@ public class BallColliders : MonoBehaviour
         
         for(int count = 0; count < totalObj; count++)
         {
-            if(objList[count].ballID != ballID)
+            if(objList[count].obj == null || objList[count].ballID != ballID)
                 continue;
                 
             try

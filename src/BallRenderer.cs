@@ -836,6 +836,7 @@ public class BallRenderer : MarbleAtlas
 		EffectRenderer.ChingEffect chingEffect = EffectRenderer.ChingEffect.None;
 		int addScore = 0;
 		Vector3 chingPos = Vector3.zero;	
+		int chingCount = 0;
 			
 		if (tracker.CollisionList[0].BallType == BallType.Bomb) {
 			GameState.PowerupBombs++;
@@ -984,6 +985,7 @@ public class BallRenderer : MarbleAtlas
 				}
 
 				chingPos += ball.transform.position;
+				++chingCount;
 				FreeBallFade(ball, particleMoveDir);
 				
 				if (chingEffect == EffectRenderer.ChingEffect.None)
@@ -1035,7 +1037,7 @@ public class BallRenderer : MarbleAtlas
 		
 		if (chingEffect != EffectRenderer.ChingEffect.None)
 		{
-			chingPos /= tracker.NumCollisions;
+			chingPos /= Mathf.Max(chingCount, 1);
 			chingPos.z = -15;
 			
 			addScore = 100 * tracker.NumCollisions;
@@ -1337,7 +1339,7 @@ public class BallRenderer : MarbleAtlas
 	public int GetNumStandardBalls()
 	{
 		int sum = 0;
-		for (int i = 0; i < (int) BallType.Ball15; ++i)
+		for (int i = 0; i <= (int) BallType.Ball15; ++i)
 			sum += ballCounter[i];
 
 		return sum;

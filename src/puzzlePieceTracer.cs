@@ -43,7 +43,7 @@ public class PuzzlePieceTracer : MonoBehaviour
 		{
 			pulseList[i].SetupMesh(spline);
 		}
-		pulseList[0].SendTrail();
+		pulseList[currentEmission++].SendTrail();
 	}
 
 	public bool IsEffectDone
