@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using static PlayerRun;
 
@@ -57,6 +58,54 @@ public class LevelTests
         Assert.Equal(before + 300, Number(screens[2], "ScoreText"));
         Assert.Contains("Points", screens[2]);
         Assert.Contains("\"300\"", screens[2]);
+    }
+
+    // A dozen touching marbles of one kind, as the jar's tracker of that kind searches them from the one that landed.
+    [Fact]
+    public void TwelveTouchingMarblesAreFoundAsOneMatch()
+    {
+        Game.Tests.DataTests.FreshEngine();
+        BallTracker tracker = new BallTracker();
+        for (int i = 0; i < 12; i++)
+        {
+            BallDescriptor ball = new GameObject("Ball " + i).AddComponent<BallDescriptor>();
+            ball.transform.position = new Vector3(2 * i, 0, 0);
+            tracker.TrackBall(ball);
+        }
+        tracker.StartSearchID = 0;
+        Assert.Equal(12, tracker.DoSearch(null));
+    }
+
+    // C5: a matched redrop marble sends both dragons down again for a new drop.
+    [Fact]
+    public void ANewDropFromTheDragonsAddsMarblesToTheJar()
+    {
+        PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
+        host.Boot();
+        foreach (string command in Commands(ToLevel, Fill))
+            host.Execute(command);
+        int marbles = BallRenderer.Instance.GetNumActiveBalls();
+
+        foreach (BallEmitter emitter in Object.FindObjectsOfType<BallEmitter>())
+            emitter.BeginNewDrop(emitter.GetNumBalls / 2);
+        host.Execute("wait 6");
+        Assert.True(BallRenderer.Instance.GetNumActiveBalls() > marbles + 20, marbles + " -> " + BallRenderer.Instance.GetNumActiveBalls());
+    }
+
+    // The arrow keys move the marble over the jar while the pointer is off the play field, no farther than the jar's sides.
+    [Fact]
+    public void ArrowKeysMoveTheMarbleOverTheJarNoFartherThanItsSides()
+    {
+        PlayerHost host = new PlayerHost(PlayerRun.NewDataFolder(), false, TextWriter.Null);
+        host.Boot();
+        foreach (string command in Commands(ToLevel, Fill, new[] { "point PlayField 1.3 0.5" }))
+            host.Execute(command);
+        for (int i = 0; i < 60; i++)
+            host.Execute("key RightArrow");
+        Assert.Equal(DropController.Instance.playAreaWidth, DropController.Instance.x);
+        for (int i = 0; i < 120; i++)
+            host.Execute("key LeftArrow");
+        Assert.Equal(-DropController.Instance.playAreaWidth, DropController.Instance.x);
     }
 
     [Fact]

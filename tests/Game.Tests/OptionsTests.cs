@@ -53,6 +53,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PositiveAndNegativeSoundsPlayWithEffectsOnBeforeTheirSourcesAreMade()
+        {
+            DataTests.FreshEngine();
+            GameState state = new GameObject("GameState").AddComponent<GameState>();
+            state.positiveAudio = state.positiveAudio4 = state.positiveAudio5 = state.negativeAudio = new GameObject("Audio");
+            Assert.True(state.IsSoundFXEnabled());
+            Assert.Null(Record.Exception(() =>
+            {
+                state.PlayPositiveAudio();
+                state.PlayPositiveAudio4();
+                state.PlayPositiveAudio5();
+                state.PlayNegativeAudio();
+            }));
+        }
+
+        [Fact]
         public void GameSpeedSetOnTheMenuIsTheGravityOfTheLevel()
         {
             Vector3 gravity = Physics.gravity;
