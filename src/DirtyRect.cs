@@ -6,17 +6,17 @@ internal class FrameBuffer
 	private struct Buffer
 	{
 		private bool[] dirtyList;
-		private int tileSize;
+		private int tileCount;
 		
 		public Buffer(int size)
 		{
-			tileSize = size;
-			dirtyList = new bool[tileSize];
+			tileCount = size;
+			dirtyList = new bool[tileCount];
 		}
 		
 		public void InvalidateAll()
 		{
-			for (int i = 0; i < tileSize; i++)
+			for (int i = 0; i < tileCount; i++)
 			{
 				dirtyList[i] = true;
 			}
@@ -34,7 +34,7 @@ internal class FrameBuffer
 		
 		public void ClearBuffer()
 		{
-			for (int i = 0; i < tileSize; i++)
+			for (int i = 0; i < tileCount; i++)
 			{
 				dirtyList[i] = false;
 			}
@@ -184,22 +184,22 @@ public class DirtyRect : MonoBehaviour
 	{
 		x += worldOffsetX;
 		y += worldOffsetY;
-		int topx = (int)(x / tileWidth);
-		int topy = (int)((x + w) / tileWidth);
+		int firstTileX = (int)(x / tileWidth);
+		int lastTileX = (int)((x + w) / tileWidth);
 
-		int leftx = (int)(y / tileHeight);
-		int lefty = (int)((y + h) / tileHeight);
+		int tileY = (int)(y / tileHeight);
+		int lastTileY = (int)((y + h) / tileHeight);
 
 		do
 		{
-			int tx = topx;
+			int tx = firstTileX;
 			do
 			{
-				AddDirtyTile(tx, leftx);
+				AddDirtyTile(tx, tileY);
 				tx ++;
-			} while(tx <= topy);
-			leftx ++;
-		} while(leftx <= lefty);
+			} while(tx <= lastTileX);
+			tileY ++;
+		} while(tileY <= lastTileY);
 	}
 	
 	private void BuildVertexList()
