@@ -204,8 +204,8 @@ public class DirtyRect : MonoBehaviour
 	
 	private void BuildVertexList()
 	{
-		tileWidth = (worldWidth)/(float)(pageWidth);
-		tileHeight = (worldHeight)/(float)(pageHeight);
+		tileWidth = worldWidth / pageWidth;
+		tileHeight = worldHeight / pageHeight;
 		
 		vertexCount = 0;
 		

@@ -426,7 +426,7 @@ public class ScrollArea : GuiObject {
 				{
 					currentMomentum += momentumBuffer.Dequeue();
 				}
-				currentMomentum /= (float)queueSize;
+				currentMomentum /= queueSize;
 				momentumStarted = true;
 			}
 		}
@@ -640,11 +640,11 @@ public class ScrollArea : GuiObject {
 			camObj.AddComponent<ScrollActor>();
 		}
 			
-		virtualWindowCamera = camObj.GetComponent<Camera>() as Camera;
+		virtualWindowCamera = camObj.GetComponent<Camera>();
 		
-		CreateRenderTarget(camObj.GetComponent<Camera>() as Camera);
+		CreateRenderTarget(camObj.GetComponent<Camera>());
 		
-		rtCamera = (RenderTargetCamera)camObj.GetComponent<RenderTargetCamera>();
+		rtCamera = camObj.GetComponent<RenderTargetCamera>();
 		if ( rtCamera == null )
 			rtCamera = camObj.AddComponent<RenderTargetCamera>();
 
