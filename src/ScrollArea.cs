@@ -243,13 +243,13 @@ public class ScrollArea : GuiObject {
 			if (horizontal == false)
 			{
 				float 	viewSize 		= CameraActor.GetComponent<Camera>().orthographicSize*2f;
-				float 	bFilesize 		= GetComponent<Renderer>().bounds.size.y;
-				float 	alignedFilesize	= Mathf.Abs((CameraActor.startPos.y - CameraActor.endPos.y))/viewSize;
-				float	rate 			= 1.0f/alignedFilesize;
+				float 	boundsSize 		= GetComponent<Renderer>().bounds.size.y;
+				float 	travelInViews	= Mathf.Abs((CameraActor.startPos.y - CameraActor.endPos.y))/viewSize;
+				float	rate 			= 1.0f/travelInViews;
 				
-				if (bFilesize > 0)
+				if (boundsSize > 0)
 				{
-					scrollRate = (rate/bFilesize)*3f;
+					scrollRate = (rate/boundsSize)*3f;
 				}
 				
 				//this prevents scrolling of exceptianlly small content
@@ -258,10 +258,10 @@ public class ScrollArea : GuiObject {
 			else
 			{
 				float 	viewSize 		= CameraActor.GetComponent<Camera>().orthographicSize*2f*CameraActor.GetComponent<Camera>().aspect;
-				float 	bFilesize 		= GetComponent<Renderer>().bounds.size.x;
-				float 	alignedFilesize	= Mathf.Abs((CameraActor.startPos.x - CameraActor.endPos.x))/viewSize;
-				float	rate 			= 1.0f/alignedFilesize;
-				scrollRate = (-rate/bFilesize)*3f;
+				float 	boundsSize 		= GetComponent<Renderer>().bounds.size.x;
+				float 	travelInViews	= Mathf.Abs((CameraActor.startPos.x - CameraActor.endPos.x))/viewSize;
+				float	rate 			= 1.0f/travelInViews;
+				scrollRate = (-rate/boundsSize)*3f;
 			}
 		}
 	}
