@@ -165,27 +165,27 @@ public class AutoAlign : MonoBehaviour
             // horizontal alignment/justification
             if (placeObjects)
             {
-                float xditherence = 0.0f;
+                float xDifference = 0.0f;
 
                 if ((align == Alignment.VerticalDown) || (align == Alignment.VerticalUp))
                 {
                     switch(horizontalAnchor)
                     {
                         case HAnchor.Center:
-                            xditherence = ObjPos.x - bounds.center.x;
+                            xDifference = ObjPos.x - bounds.center.x;
                             break;
                         case HAnchor.Left:
-                            float lpo= bounds.center.x - bounds.size.x / 2.0f;
-                            float dif = ObjPos.x-lpo;
-                            xditherence = dif - extents.x/2.0f;
+                            float leftEdge = bounds.center.x - bounds.size.x / 2.0f;
+                            float dif = ObjPos.x-leftEdge;
+                            xDifference = dif - extents.x/2.0f;
                             break;
                         case HAnchor.Right:
-                            xditherence = ObjPos.x - bounds.center.x - bounds.size.x / 2.0f;
+                            xDifference = ObjPos.x - bounds.center.x - bounds.size.x / 2.0f;
                             break;
                     }
                 }
 
-                activeObjects[j].transform.position = new Vector3(x + xditherence, y, pos.z + zOffset);
+                activeObjects[j].transform.position = new Vector3(x + xDifference, y, pos.z + zOffset);
             }
 
             if (align == Alignment.Horizontal || align == Alignment.BoxUp || align == Alignment.BoxDown)
