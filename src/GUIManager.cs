@@ -239,13 +239,13 @@ public class GuiManager : MonoBehaviour
 	{
 		get
 		{
-			var tmp = mobileProjector;
+			var cursor = mobileProjector;
 			if(!Utils.IsMobileDevice && projectionCursor != null 
 					|| mobileProjector == null)
 			{
-				tmp = projectionCursor;
+				cursor = projectionCursor;
 			}
-			return tmp;
+			return cursor;
 		}
 	}
 
@@ -652,7 +652,7 @@ public class GuiManager : MonoBehaviour
 		BuildKeyMap();
 	}
 
-	void FixedUpdate2()
+	void UpdateKeyInput()
 	{
 		if(textFocusGuiObject != null)
 		{
@@ -740,7 +740,7 @@ public class GuiManager : MonoBehaviour
 		
 		if(Application.isEditor && debugLatency > 1 )
 			Thread.Sleep(debugLatency);
-		FixedUpdate2();
+		UpdateKeyInput();
 
 		// Deal with game cursor
 		if(InputStyle == GUIInputStyle.Controller)
