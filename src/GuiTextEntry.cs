@@ -133,14 +133,14 @@ public class GuiTextEntry : GuiObject
 		{				
 			if( password )
 			{	
-				string tocompare = string.Empty;
+				string masked = string.Empty;
 				
 				for( int i = 0; i < builder.Length; i++ )
 				{
-					tocompare += "*";
+					masked += "*";
 				}
 				
-				return tocompare;
+				return masked;
 			}
 			else if( promoCode )
 			{
@@ -178,14 +178,14 @@ public class GuiTextEntry : GuiObject
 		{				
 			if( password )
 			{	
-				string tocompare = string.Empty;
+				string masked = string.Empty;
 				
 				for( int i = 0; i < pos; i++ )
 				{
-					tocompare += "*";
+					masked += "*";
 				}
 				
-				return tocompare.ToString();
+				return masked;
 			}
 			
 			return builder.ToString( 0, pos );
