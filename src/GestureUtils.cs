@@ -88,28 +88,28 @@ public class GestureUtils
 			touchDir2.Normalize();
 
 			bool xLocked = false;
-			Vector2 padd = touches[0].direction;
+			Vector2 drag = touches[0].direction;
 			// Apply a vector lock on the up vector to get a lock on the scroll axes
 			if (Vector2.Dot (touchDir1, touchDir2) > 0.83f)
 			{
 				if (Vector2.Dot (touchDir1, Vector2.up) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollVertical, padd.magnitude	/ Mathf.Max(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollVertical, drag.magnitude	/ Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 				else if (Vector2.Dot (touchDir1, -Vector2.up) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollVertical, -padd.magnitude / Mathf.Max(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollVertical, -drag.magnitude / Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 				else if (Vector2.Dot (touchDir1, -Vector2.right) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollHorizontal, -padd.magnitude / Mathf.Max(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollHorizontal, -drag.magnitude / Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 				else if (Vector2.Dot (touchDir1, Vector2.right) > 0.92f)
 				{
-					rval.Add (new GestureResult (Gesture.ScrollHorizontal, padd.magnitude	/ Mathf.Max(72, Screen.dpi)));
+					rval.Add (new GestureResult (Gesture.ScrollHorizontal, drag.magnitude	/ Mathf.Max(72, Screen.dpi)));
 					xLocked = true;
 				}
 			}
@@ -117,7 +117,7 @@ public class GestureUtils
 			if (!xLocked)
 			{
 				Vector2 planarDirection = touches[0].position - touches[1].position;
-				Vector2 p = planarDirection;
+				Vector2 span = planarDirection;
 				planarDirection.Normalize();
 				float dot1 = Vector2.Dot (planarDirection, touchDir1);
 				float dot2 = Vector2.Dot (planarDirection, touchDir2);
@@ -135,7 +135,7 @@ public class GestureUtils
 				
 				if (dot1 <= -0.6f && dot2 >= 0.6f)
 				{
-						float scale = p.magnitude / Mathf.Max(72, Screen.dpi);
+						float scale = span.magnitude / Mathf.Max(72, Screen.dpi);
 					if (dot3 > 0)
 					{
 							rval.Add (new GestureResult (Gesture.PinchZoomOut, scale));
