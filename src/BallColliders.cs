@@ -59,7 +59,7 @@ public class BallColliders : MonoBehaviour
         if(totalObj < 2)
             return;
         
-        int tmpNum = 0;
+        int sameTypeCount = 0;
         
         for(int count = 0; count < totalObj; count++)
         {
@@ -67,10 +67,10 @@ public class BallColliders : MonoBehaviour
                 continue;
             
             if(objList[count].ballID == ballID)
-                tmpNum++;
+                sameTypeCount++;
         }
         
-        if(tmpNum < 2)
+        if(sameTypeCount < 2)
             return;
         
         for(int count = 0; count < totalObj; count++)

@@ -10,17 +10,17 @@ public class JarTopper : MonoBehaviour
 	/// </summary>
 	public static void TopTheJar(float Y)
 	{
-		BallDescriptor[] bds1 = GameObject.FindObjectsOfType<BallDescriptor>();
+		BallDescriptor[] balls = GameObject.FindObjectsOfType<BallDescriptor>();
 
 		BallRenderer br = GameObject.FindObjectOfType<BallRenderer>();
 
-		foreach( BallDescriptor Bd in bds1)
+		foreach( BallDescriptor ball in balls)
 		{
-			if (Bd.gameObject.layer == 0 )
+			if (ball.gameObject.layer == 0 )
 			{
-				if (Bd.transform.position.y > Y)
+				if (ball.transform.position.y > Y)
 				{
-					br.FreeBall(Bd);
+					br.FreeBall(ball);
 				}
 			}
 		}
