@@ -100,7 +100,7 @@ public class JarRestore : MonoSingleton<JarRestore> {
 
 		for (int i = 0, n = jarMarbles.NumSubDB; i < n; ++i)
 		{
-            float flag = UnityEngine.Random.value;
+            float roll = UnityEngine.Random.value;
 			Database dbMarble = jarMarbles.GetSubDB(i);
 
             // Sanity check
@@ -123,13 +123,13 @@ public class JarRestore : MonoSingleton<JarRestore> {
                 }
             }
             
-			if (dbMarble.GetIntValue("locked", 0) == 1 && flag <= lockedFrozenOrderPercentage)
+			if (dbMarble.GetIntValue("locked", 0) == 1 && roll <= lockedFrozenOrderPercentage)
 				ballState = BallRenderer.BallState.Locked;
 
-			if (dbMarble.GetIntValue("frozen", 0) == 1 && flag <= lockedFrozenOrderPercentage)
+			if (dbMarble.GetIntValue("frozen", 0) == 1 && roll <= lockedFrozenOrderPercentage)
 				ballState = BallRenderer.BallState.Frozen;
 
-			if (dbMarble.GetIntValue("locked", 0) == 2 && flag <= lockedFrozenOrderPercentage)
+			if (dbMarble.GetIntValue("locked", 0) == 2 && roll <= lockedFrozenOrderPercentage)
 				ballState = BallRenderer.BallState.Locked2;
 
             if (dbMarble.GetBoolValue("puzzle", false) == true)

@@ -20,8 +20,8 @@ public class MarbleSwitcher : MonoBehaviour
         currentMarbles.transform.parent = gameObject.transform;
         currentMarbles.transform.localPosition = Vector3.zero;
 
-		MarbleThemePicker[] MTPicker = (MarbleThemePicker[]) FindObjectsOfType(typeof(MarbleThemePicker));
-		foreach (MarbleThemePicker picker in MTPicker)
+		MarbleThemePicker[] pickers = (MarbleThemePicker[]) FindObjectsOfType(typeof(MarbleThemePicker));
+		foreach (MarbleThemePicker picker in pickers)
 		{
 			picker.theme = newTheme;
 		}
