@@ -80,39 +80,39 @@ public class PuzzleFlyIn : BSplineObject {
 		
 		// let's make the puzzle piece centric
 		Vector3[] objSpace = mesh.vertices;
-		float x1 = float.MaxValue;
-		float x2 = float.MaxValue;
-		float y1 = float.MaxValue;
-		float y2 = float.MinValue;
-		float z1 = float.MinValue;
-		float z2 = float.MinValue;
+		float minX = float.MaxValue;
+		float minY = float.MaxValue;
+		float minZ = float.MaxValue;
+		float maxX = float.MinValue;
+		float maxY = float.MinValue;
+		float maxZ = float.MinValue;
 		
 		for( int i=0; i< objSpace.Length; i++)
 		{
-			x1 = Mathf.Min( objSpace[i].x, x1 );
-			x2 = Mathf.Min( objSpace[i].y, x2 );
-			y1 = Mathf.Min( objSpace[i].z, y1 );
-			y2 = Mathf.Max( objSpace[i].x, y2 );
-			z1 = Mathf.Max( objSpace[i].y, z1 );
-			z2 = Mathf.Max( objSpace[i].z, z2 );
+			minX = Mathf.Min( objSpace[i].x, minX );
+			minY = Mathf.Min( objSpace[i].y, minY );
+			minZ = Mathf.Min( objSpace[i].z, minZ );
+			maxX = Mathf.Max( objSpace[i].x, maxX );
+			maxY = Mathf.Max( objSpace[i].y, maxY );
+			maxZ = Mathf.Max( objSpace[i].z, maxZ );
 		}
 		
-		float halfX = ( y2 - x1 ) / 2;
-		float halfY = ( z1 - x2 ) / 2;
-		float halfZ = ( z2 - y1 ) / 2;
+		float halfX = ( maxX - minX ) / 2;
+		float halfY = ( maxY - minY ) / 2;
+		float halfZ = ( maxZ - minZ ) / 2;
 		
 		for( int i=0; i < objSpace.Length; i++ )
 		{
-			objSpace[i].x -= x1;
-			objSpace[i].y -= x2;
-			objSpace[i].z -= y1;
+			objSpace[i].x -= minX;
+			objSpace[i].y -= minY;
+			objSpace[i].z -= minZ;
 			
 			objSpace[i].x -= halfX;
 			objSpace[i].y -= halfY;
 			objSpace[i].z -= halfZ;
 		}
 		
-		Vector3 worldPosition = new Vector3( x1 + halfX, halfY + x2, halfZ + y1 );
+		Vector3 worldPosition = new Vector3( minX + halfX, halfY + minY, halfZ + minZ );
 		worldPosition = transform.TransformPoint( worldPosition );
 		gameObject.transform.position = worldPosition;
 		
@@ -146,8 +146,7 @@ public class PuzzleFlyIn : BSplineObject {
 			return;
 		}
 		
-		Vector3 gp = GetPoint( animateTime.T );
-		gameObject.transform.position = gp;
+		gameObject.transform.position = GetPoint( animateTime.T );
 		gameObject.transform.localScale = interpScale.GetValue( animateTime.T );
 	}
 }
