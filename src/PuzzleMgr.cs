@@ -109,22 +109,22 @@ public class PuzzleMgr : MonoBehaviour
     }
     private void BeginPuzzleAnimation(object obj)
     {
-        PuzzleFlyIn test = (PuzzleFlyIn)obj;
+        PuzzleFlyIn piece = (PuzzleFlyIn)obj;
         if (thisDifficultyLevel == 2)
         {
-            test.gameObject.GetComponent<Renderer>().material.SetTexture("_Detail", silverDetailImage);
+            piece.gameObject.GetComponent<Renderer>().material.SetTexture("_Detail", silverDetailImage);
         }
         else if (thisDifficultyLevel > 2)
         {
-            test.gameObject.GetComponent<Renderer>().material.SetTexture("_Detail", goldDetailImage);
+            piece.gameObject.GetComponent<Renderer>().material.SetTexture("_Detail", goldDetailImage);
         }
         else
         {
-            test.gameObject.GetComponent<Renderer>().material.SetTexture("_Detail", transparentImage);
+            piece.gameObject.GetComponent<Renderer>().material.SetTexture("_Detail", transparentImage);
         }
-        test.gameObject.GetComponent<Renderer>().material.mainTexture = workingImage;
-        test.gameObject.GetComponent<Renderer>().material.SetFloat("_Multiplier", 0f);
-        test.BeginPuzzleAnimation();
+        piece.gameObject.GetComponent<Renderer>().material.mainTexture = workingImage;
+        piece.gameObject.GetComponent<Renderer>().material.SetFloat("_Multiplier", 0f);
+        piece.BeginPuzzleAnimation();
     }
     private void BeginFillPuzzle(object index)
     {
