@@ -4,22 +4,22 @@ using Timers;
 public class PowerWheelGlow : MonoBehaviour
 {
 	
-	Interval i;
+	Interval glowInterval;
 	public float rate = 0.75f;
 	Vector3 scale = Vector3.one;
 	
 	// Use this for initialization
 	void Start ()
 	{
-		i = new Interval( rate );
-		i.SetTimerDirection( TimeDirection.LoopForward );
-		i.StartTimer();
+		glowInterval = new Interval( rate );
+		glowInterval.SetTimerDirection( TimeDirection.LoopForward );
+		glowInterval.StartTimer();
 	}
 	
 	// Update is called once per frame
 	void Update ()
 	{
-		float t = i.T;
+		float t = glowInterval.T;
 		
 		if( t < LevelState.Instance.PowerWheelPercentage )
 		{

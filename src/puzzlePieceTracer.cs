@@ -12,7 +12,7 @@ public class PuzzlePieceTracer : MonoBehaviour
 	public BSplineTrailRender[] pulseList;
 
 	private BSpline spline;
-	private Timers.Interval[] i;
+	private Timers.Interval[] pulseTimers;
 	private Timers.Interval emitTimer;
 	private int currentEmission;
 
@@ -58,11 +58,11 @@ public class PuzzlePieceTracer : MonoBehaviour
 	
 	void Start()
 	{
-		i = new Timers.Interval[pulseList.Length];
+		pulseTimers = new Timers.Interval[pulseList.Length];
 		emitTimer = new Timers.Interval(emitRate);
-		for (int index = 0; index < i.Length; index++)
+		for (int index = 0; index < pulseTimers.Length; index++)
 		{
-			i[index] = new Timers.Interval(moveRate);
+			pulseTimers[index] = new Timers.Interval(moveRate);
 		}
 	}
 
@@ -71,7 +71,7 @@ public class PuzzlePieceTracer : MonoBehaviour
 		if (currentEmission < pulseList.Length && emitTimer.IsDone)
 		{
 			emitTimer.StartTimer();
-			i[currentEmission].StartTimer();
+			pulseTimers[currentEmission].StartTimer();
 			pulseList[currentEmission].SendTrail();
 			currentEmission++;
 		}
