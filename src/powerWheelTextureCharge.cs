@@ -39,7 +39,7 @@ public class PowerWheelTextureCharge : MonoBehaviour
 
 	private void RebuildMesh(int segments, float radius, float uvRadius)
 	{
-		float step = (2.0f * Mathf.PI)/ (float)(segments);
+		float step = (2.0f * Mathf.PI)/ segments;
 		vertices = new Vector3[segments + 2];
 		uv = new Vector2[segments + 2];
 		triangles = new int[(segments + 2) * 3];
@@ -137,19 +137,19 @@ public class PowerWheelTextureCharge : MonoBehaviour
 		int width = texture.width;
 		
 		Vector2 center = new Vector2(width / 2.0f, height / 2.0f);
-		Vector2 me = new Vector2(0,0);
+		Vector2 offset = new Vector2(0,0);
 		
 		int currPixel = 0;
 
-		me -= center;
+		offset -= center;
 		for (int y = 0; y < height; y++)
 		{
 			for (int x = 0; x < height; x++)
 			{
-				me.x = x;
-				me.y = y;
-				me -= center;
-				if (me.sqrMagnitude < r)
+				offset.x = x;
+				offset.y = y;
+				offset -= center;
+				if (offset.sqrMagnitude < r)
 				{
 					writeBits[currPixel] = originalBits[currPixel];
 				}
@@ -202,7 +202,7 @@ public class PowerWheelTextureCharge : MonoBehaviour
 	{
 		if (key == "%percent%")
 		{
-			int percNum = (int)((((float)LevelState.Instance.PowerWheelCharges) / 8.0f) * 100.0f);
+			int percNum = (int)((LevelState.Instance.PowerWheelCharges / 8.0f) * 100.0f);
 			percNum = Mathf.Clamp(percNum, 0, 100);
 			
 			return percNum.ToString();
