@@ -186,7 +186,7 @@ public class LevelState : MonoBehaviour {
     public float PowerWheelPercentage
     {
         get {
-            return Mathf.Clamp01((float)this.powerWheelCharges / (float)this.maxPowerWheelCharges);
+            return Mathf.Clamp01((float)this.powerWheelCharges / this.maxPowerWheelCharges);
         }
     }
 
@@ -256,7 +256,7 @@ public class LevelState : MonoBehaviour {
         if (dropCount == 0)
             return 0;
 
-        return Mathf.Min(100, (int)(100.0f * ((float)matchCount / (float)dropCount)));
+        return Mathf.Min(100, (int)(100.0f * ((float)matchCount / dropCount)));
     }
 
     public int PowerWheelBonus
@@ -313,9 +313,7 @@ public class LevelState : MonoBehaviour {
     {
         get {
             int secondsLeft = (int)Mathf.Max(GameDB.Instance.LevelDuration - gameTime, 0);
-            int value = secondsLeft * 10;
-
-            return value;
+            return secondsLeft * 10;
         }
     }
 
@@ -544,7 +542,7 @@ public class LevelState : MonoBehaviour {
     private void IncreasePowerWheelEvent(object data)
     {
         bool wasCharged = IsPowerWheelCharged;
-        float prevPowerPerentage = this.PowerWheelFullPercentage;
+        float prevPowerPercentage = this.PowerWheelFullPercentage;
         Statistics.Instance.Incr("Charges", 1);
         PowerWheelCharges++;
         PowerWheelTrueCharge++;
@@ -556,7 +554,7 @@ public class LevelState : MonoBehaviour {
         }
         
         if (Mathf.Approximately(1.0f, this.PowerWheelFullPercentage) &&
-            !Mathf.Approximately(1.0f, prevPowerPerentage))
+            !Mathf.Approximately(1.0f, prevPowerPercentage))
         {
             BRAVONORMissions.ChargePowerWheelFull.ProgressCount++;
         }
