@@ -108,8 +108,7 @@ public class PowerArea : MonoBehaviour
     {
         get
         {
-            Vector3 pos = tutorialPosition.transform.position;
-            return pos;
+            return tutorialPosition.transform.position;
         }
     }
     //-----------------------
