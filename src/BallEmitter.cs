@@ -5,7 +5,7 @@ using LANNEVEX;
 public class BallEmitter : MonoBehaviour {
 
 	private bool dropped = false;
-	private Timers.Interval position;
+	private Timers.Interval dropTimer;
 	
 	public bool emitPuzzle = true;
 	public bool emitHourglass;
@@ -80,10 +80,10 @@ public class BallEmitter : MonoBehaviour {
 		get
 		{
 			Vector3 pos = transform.position;
-			if (position.TimerState == Timers.State.Down || position.TimerState == Timers.State.Up)
+			if (dropTimer.TimerState == Timers.State.Down || dropTimer.TimerState == Timers.State.Up)
 			{
-				pos.y = Mathf.Lerp(upY, downY, position.T);
-				dragonPos.y = Mathf.Lerp(dragonStartY, dragonStopY, position.T);
+				pos.y = Mathf.Lerp(upY, downY, dropTimer.T);
+				dragonPos.y = Mathf.Lerp(dragonStartY, dragonStopY, dropTimer.T);
 			}
 			else
 			{
@@ -205,7 +205,7 @@ public class BallEmitter : MonoBehaviour {
 		else
 		{
 			Utils.Log("Start Dropping");
-			position.StartTimer(Timers.State.Pause);
+			dropTimer.StartTimer(Timers.State.Pause);
 			started = true;
 		}
 	}
@@ -223,8 +223,8 @@ public class BallEmitter : MonoBehaviour {
 		minDir.Normalize();
 		maxDir.Normalize();
 		downY = transform.position.y;
-		position = new Timers.Interval(1);
-		position.SetTimerDirection(Timers.TimeDirection.Forward);
+		dropTimer = new Timers.Interval(1);
+		dropTimer.SetTimerDirection(Timers.TimeDirection.Forward);
 		transform.position = Position;
 		maxVelocity = GameDB.Instance.MaxEmitterVelocity(maxVelocity);
 		
@@ -243,7 +243,7 @@ public class BallEmitter : MonoBehaviour {
 		if (!started)
 			return;
 		
-		if (position.TimerState == Timers.State.Down || position.TimerState == Timers.State.Up)
+		if (dropTimer.TimerState == Timers.State.Down || dropTimer.TimerState == Timers.State.Up)
 		{
 			dragonSlider.gameObject.SetActive(true);
 		
@@ -251,23 +251,23 @@ public class BallEmitter : MonoBehaviour {
 			dragonSlider.transform.localPosition = dragonPos;
 		}
 		
-		if (!dropped && position.IsDone && position.TimerState == Timers.State.Down)
+		if (!dropped && dropTimer.IsDone && dropTimer.TimerState == Timers.State.Down)
 		{
-			position.StartTimer(raiseTime, Timers.State.Out);
+			dropTimer.StartTimer(raiseTime, Timers.State.Out);
 			LevelState.Instance.IsBallsDropping = true;
 			DropSomeBalls(numBalls);
 		}
 		
-		if (position.TimerState == Timers.State.Out && position.IsDone)
+		if (dropTimer.TimerState == Timers.State.Out && dropTimer.IsDone)
 		{
-			position.SetTimerDirection(Timers.TimeDirection.Reverse);
-			position.StartTimer(1, Timers.State.Up);
+			dropTimer.SetTimerDirection(Timers.TimeDirection.Reverse);
+			dropTimer.StartTimer(1, Timers.State.Up);
 			GameAudio.PlaySoundEffect(GameAudio.SoundEffect.DragonUp, 1, AudioManager.AudioPriority.High);
 		}
 		
-		if (position.IsDone && position.TimerState == Timers.State.Pause)
+		if (dropTimer.IsDone && dropTimer.TimerState == Timers.State.Pause)
 		{
-			position.StartTimer(1, Timers.State.Down);
+			dropTimer.StartTimer(1, Timers.State.Down);
 			GameAudio.PlaySoundEffect(GameAudio.SoundEffect.DragonDown, 1, AudioManager.AudioPriority.High);
 		}
 		
@@ -281,8 +281,8 @@ public class BallEmitter : MonoBehaviour {
     public void BeginNewDrop(int numBalls)
 	{
 		this.numBalls = numBalls;
-		position.StartTimer(Timers.State.Down);
-		position.SetTimerDirection(Timers.TimeDirection.Forward);
+		dropTimer.StartTimer(Timers.State.Down);
+		dropTimer.SetTimerDirection(Timers.TimeDirection.Forward);
 		dropped = false;
 		
 		marbleList = new BallDescriptor[numBalls];
@@ -605,8 +605,8 @@ public class BallEmitter : MonoBehaviour {
 			marble[i] = (BallRenderer.BallType)UnityEngine.Random.Range(0, GameState.Instance.GetNumBallTypes());
 		}
 
-        bool doThisBOx = (GameDB.Instance.startLevelIndex % 2 == 0) == leftSide;
-		if (dropWave == 0 && !GameDB.Instance.IsFreeStylePlay && doThisBOx)
+        bool isThisSide = (GameDB.Instance.startLevelIndex % 2 == 0) == leftSide;
+		if (dropWave == 0 && !GameDB.Instance.IsFreeStylePlay && isThisSide)
 		{
 
 			MarblePicker pieceInfo = new MarblePicker();
@@ -623,9 +623,9 @@ public class BallEmitter : MonoBehaviour {
 		emitHourglass = (((GameDB.Instance.startLevelIndex % 2 == 0) == leftSide) && GameDB.Instance.NumHourglassPieces > 0) || (GameDB.Instance.NumHourglassPieces > 1);
 		if (emitHourglass && GameState.IsUnlimitedTime.Value)
 			emitHourglass = false;
-		emitLightning = (((GameDB.Instance.startLevelIndex % 2 == 0) == leftSide) && GameDB.Instance.NumLightningPieces > 0) || (GameDB.Instance.NumLightningPieces > 1);;
-		emitFire = (((GameDB.Instance.startLevelIndex % 2 == 0) == leftSide) && GameDB.Instance.NumFirePieces > 0) || (GameDB.Instance.NumFirePieces > 1);;
-		bool emitDrop = (((GameDB.Instance.startLevelIndex % 2 == 0) == leftSide) && GameDB.Instance.NumRedropPieces > 0) || (GameDB.Instance.NumRedropPieces > 1);;
+		emitLightning = (((GameDB.Instance.startLevelIndex % 2 == 0) == leftSide) && GameDB.Instance.NumLightningPieces > 0) || (GameDB.Instance.NumLightningPieces > 1);
+		emitFire = (((GameDB.Instance.startLevelIndex % 2 == 0) == leftSide) && GameDB.Instance.NumFirePieces > 0) || (GameDB.Instance.NumFirePieces > 1);
+		bool emitDrop = (((GameDB.Instance.startLevelIndex % 2 == 0) == leftSide) && GameDB.Instance.NumRedropPieces > 0) || (GameDB.Instance.NumRedropPieces > 1);
 		
         //Puzzle lobotomy
         emitBomb = false;
