@@ -514,14 +514,14 @@ public class BallRenderer : MarbleAtlas
 		heap = new BallHeap();
 		heap.ballObject = ballObject;
 		heap.editorBallParent = editorBallParent;
-		heap.InitializeHeap(250);		//max number of balls
+		heap.InitializeHeap(c_MaxBalls);		//max number of balls
 
 		OnLevelWasLoaded(0);
 	}
 		
 	private void HideBall(BallDescriptor ball)
 	{
-		ball.gameObject.layer = 9;
+		ball.gameObject.layer = (int)Layer.ParticleFx;
 		ball.gameObject.GetComponent<Rigidbody>().useGravity = false;
 		ball.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		ball.gameObject.transform.position = new Vector3(ball.BallIndex*5.0f, 75.0f, 100f);
@@ -659,7 +659,7 @@ public class BallRenderer : MarbleAtlas
 		ball.Rotation = 0;
 		ball.Alpha = 1f;
 		ball.Direction = Vector3.zero;
-		ball.gameObject.layer = 0;
+		ball.gameObject.layer = c_DefaultLayer;
 		ball.gameObject.transform.position = vPos;
 		ball.SnapshotAndCachePosition();
 
@@ -700,7 +700,7 @@ public class BallRenderer : MarbleAtlas
 
 		ball.State = BallState.Particle;
 		ball.Direction = dir;
-		ball.gameObject.layer = 9;
+		ball.gameObject.layer = (int)Layer.ParticleFx;
 		HideBall(ball);
 	}
 
@@ -717,7 +717,7 @@ public class BallRenderer : MarbleAtlas
 
 		EffectRenderer.Instance.StopTrackingMarble(ball);
 
-        ball.gameObject.layer = 9;
+        ball.gameObject.layer = (int)Layer.ParticleFx;
 
 	    ball.State = BallState.Free;
 		ball.Rotation = 0;
@@ -864,8 +864,8 @@ public class BallRenderer : MarbleAtlas
 
 		if (tracker.CollisionList[0].BallType == BallType.BallDrop)
 		{
-			BallEmitter[] bals = (BallEmitter[]) FindObjectsOfType(typeof(BallEmitter));
-			foreach (BallEmitter e in bals)
+			BallEmitter[] emitters = (BallEmitter[]) FindObjectsOfType(typeof(BallEmitter));
+			foreach (BallEmitter e in emitters)
 				e.BeginNewDrop(e.GetNumBalls / 2);//<- random amount, but usually 6.
 		}
 		
@@ -1077,7 +1077,7 @@ public class BallRenderer : MarbleAtlas
 	/// </param>
 	public void AddBall (BallDescriptor ball, Vector3 pos, float rotation, float alpha)
 	{
-		if (ball.gameObject.layer == 9)
+		if (ball.gameObject.layer == (int)Layer.ParticleFx)
 		{
 			forwardMarbleLayerRenderer.DrawSpriteRotated(ball.AtlasID, pos, ball.MeshScale, rotation);
 		}
@@ -1116,8 +1116,8 @@ public class BallRenderer : MarbleAtlas
                 return;
         }
 		
-		Vector3 pos = ball.Position;;
-		if (ball.gameObject.layer == 9)
+		Vector3 pos = ball.Position;
+		if (ball.gameObject.layer == (int)Layer.ParticleFx)
 		{
 			forwardMarbleLayerRenderer.DrawSpriteRotated(ball.AtlasID, pos, size, ball.Rotation);
 		}
@@ -1144,7 +1144,7 @@ public class BallRenderer : MarbleAtlas
 			default:
 				if (ball.BallType != BallType.Pebble)
 				{
-					if (ball.gameObject.layer == 9)
+					if (ball.gameObject.layer == (int)Layer.ParticleFx)
 					{
 						forwardMarbleLayerRenderer.DrawSpriteRotated(marbleHighlightImage, pos, size, Mathf.PI);
 					}
@@ -1406,7 +1406,7 @@ public class BallRenderer : MarbleAtlas
 
 		RaycastHit hit;
 		//a lot faster than a spherecast in this capacity
-		if (!Physics.Raycast(origin, Vector3.down, out hit, float.PositiveInfinity, 1 << 0))
+		if (!Physics.Raycast(origin, Vector3.down, out hit, float.PositiveInfinity, 1 << c_DefaultLayer))
 		{
 			Utils.LogError("Laser cast from " + pos + " didn't hit anything. How is that possible? ");
 			return;
@@ -1582,7 +1582,7 @@ public class BallRenderer : MarbleAtlas
 				Vector3 childPos = child.transform.position;
 				
 	            float radianAngle;
-	            Vector3 poo;
+	            Vector3 axis;
 	            
 	            float sizeX = 1.0f;
 	            float sizeY = 0.5f;
@@ -1593,7 +1593,7 @@ public class BallRenderer : MarbleAtlas
 		            sizeY = childCollider.extents.y;
 	            }
 	            
-	            colliderDraw.transform.GetChild(i).rotation.ToAngleAxis(out radianAngle, out poo);
+	            colliderDraw.transform.GetChild(i).rotation.ToAngleAxis(out radianAngle, out axis);
 	            radianAngle = 0;
 
 	            DrawSpriteRotated(MarbleAtlas.ID.LASER, childPos, 0.5f, Mathf.Deg2Rad * radianAngle);
