@@ -761,11 +761,11 @@ public class DropController : MonoBehaviour
 
             float mouseX = vPos.x;
 
-            foreach (RaycastHit o in hits)
+            foreach (RaycastHit hit in hits)
             {
-                if (o.collider.gameObject == playField)
+                if (hit.collider.gameObject == playField)
                 {
-                    mouseX = Mathf.Lerp(-playAreaWidth, playAreaWidth, o.textureCoord.x);
+                    mouseX = Mathf.Lerp(-playAreaWidth, playAreaWidth, hit.textureCoord.x);
                     lastMouseX = float.MaxValue;
                     hitFound = true;
 
@@ -773,15 +773,15 @@ public class DropController : MonoBehaviour
                 }
             }
 
-            foreach (RaycastHit o in hits)
+            foreach (RaycastHit hit in hits)
             {
-                if (o.collider.gameObject != playField)
+                if (hit.collider.gameObject != playField)
                 {
-                    BallDescriptor b = o.collider.gameObject.GetComponent(typeof(BallDescriptor)) as BallDescriptor;
+                    BallDescriptor b = hit.collider.gameObject.GetComponent(typeof(BallDescriptor)) as BallDescriptor;
 
                     if (b == null)
                     {
-                        if (o.collider.gameObject.layer == GuiManager.Instance.GUILayer)
+                        if (hit.collider.gameObject.layer == GuiManager.Instance.GUILayer)
                         {
                             lastMouseState = false;
                             hitFound = false;
@@ -869,7 +869,7 @@ public class DropController : MonoBehaviour
 
                     if (verifiedInput && !MultiTouchEffect.Instance.IsEffectActive)
                     {
-                        bool dropBalll = false;
+                        bool shouldDrop = false;
 
                         if (!CurrentInGameMenu)
                         {
@@ -878,7 +878,7 @@ public class DropController : MonoBehaviour
                             {
                                 if (dropDelta >= 0.50f)
                                 {
-                                    dropBalll = true;
+                                    shouldDrop = true;
                                 }
                             }
                         }
@@ -887,11 +887,11 @@ public class DropController : MonoBehaviour
                         {
                             if (GuiManager.IsKeyPressed(KeyCode.Space))
                             {
-                                dropBalll = true;
+                                shouldDrop = true;
                             }
                         }
 
-                        if (dropBalll && hitFound)
+                        if (shouldDrop && hitFound)
                         {
             
                             vPos.x = x;
