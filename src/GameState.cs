@@ -417,7 +417,7 @@ public class GameState : MonoBehaviour {
 				return LevelState.Instance.MatchPercentage().ToString() + Localize.GetString("percentsymbol");
 			case "%powerpercent%":
 				if (LevelState.Instance == null) return "0%";
-				return Localize.FormatInt((int)(((float)LevelState.Instance.PowerWheelCharges/8.0f)*100.0f)) + Localize.GetString("percentsymbol");
+				return Localize.FormatInt((int)((LevelState.Instance.PowerWheelCharges/8.0f)*100.0f)) + Localize.GetString("percentsymbol");
 			case "%timebonus%":
 				if (LevelState.Instance == null) return "0";
 				return Localize.FormatInt(LevelState.Instance.TimeBonus);
@@ -490,10 +490,10 @@ public class GameState : MonoBehaviour {
 			case "%statobjectivecomplete%":
 				return Statistics.Instance.GetIntStat("ObjectiveCompleted",0).ToString();
 			case "%statfastgame%":
-				float ai = Statistics.Instance.GetFloatStat("FastestGame",0);
-				int s2 = (int)ai;
-				if (s2 < 10) return "--:--";
-				return Utils.FormatTime(s2, true, true);
+				float fastest = Statistics.Instance.GetFloatStat("FastestGame",0);
+				int seconds = (int)fastest;
+				if (seconds < 10) return "--:--";
+				return Utils.FormatTime(seconds, true, true);
 			case "%stathighscore%":
 				return Statistics.Instance.GetIntStat("HighestScore",0).ToString();
 			case "%statmostdrops%":
@@ -984,24 +984,24 @@ public class GameState : MonoBehaviour {
 		if (notificationQueue.IsEmpty == false)
 			if ((Time.realtimeSinceStartup - notificationLast) >= notificationRate) {
 				notificationLast = Time.realtimeSinceStartup;
-				Notification achievement = notificationQueue.GetNext() as Notification;
-				if (achievement != null) {
-					if (showAchievementPrefab && achievement.achievement != null) {
+				Notification notification = notificationQueue.GetNext() as Notification;
+				if (notification != null) {
+					if (showAchievementPrefab && notification.achievement != null) {
 						Utils.Log("Showing achievement");
 						GameObject go = (GameObject) Instantiate(showAchievementPrefab);
 						if (go != null) {
-							go.GetComponent<ShowAchievement>().BeginShowAchievement(achievement.achievement);
+							go.GetComponent<ShowAchievement>().BeginShowAchievement(notification.achievement);
 							if (NotificationObject.Instance != null)
 								go.transform.parent = NotificationObject.Instance.transform;
 							else
 								go.transform.parent = GetParent().transform;
 						}
 					}
-					if (showAchievementPrefab && achievement.mission != null) {
+					if (showAchievementPrefab && notification.mission != null) {
 						Utils.Log("Showing mission");
 						GameObject go = (GameObject) Instantiate(showAchievementPrefab);
 						if (go != null) {
-							go.GetComponent<ShowAchievement>().BeginShowMission(achievement.mission);
+							go.GetComponent<ShowAchievement>().BeginShowMission(notification.mission);
 							if (NotificationObject.Instance != null)
 								go.transform.parent = NotificationObject.Instance.transform;
 							else
