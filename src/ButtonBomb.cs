@@ -27,7 +27,7 @@ public class ButtonBomb : PushButton
     if (item != null && item.CanPurchaseItem )
     {
       MultiTouchEffect.Instance.BeginCurrentEffect(MultiTouchEffect.TouchEffect.Bomb,
-        new MultiTouchEffect.BeginEffectCallback(DoFireEffect));
+        new MultiTouchEffect.BeginEffectCallback(DoBombEffect));
     }
     Analytics.LogEvent("Game Play", "Use Bomb", string.Empty, -1, false);
     base.DoButtonAction();
@@ -100,21 +100,21 @@ public class ButtonBomb : PushButton
 
   private void DoFrozenSearch(BallDescriptor ball)
   {
-    Vector3 madPos = ball.transform.position;
+    Vector3 centerPos = ball.transform.position;
     for (int i = 0; i < totalballs; ++i)
     {
       if (balls[i].Searched)
       {
         continue;
       }
-      if ((balls[i].transform.position - madPos).magnitude < bombRange)
+      if ((balls[i].transform.position - centerPos).magnitude < bombRange)
       {
         Utils.Log("Melting " + balls[i].gameObject.name + " at " + Time.timeSinceLevelLoad);
         MeltThisBall(balls[i]);
       }
     }
   }
-  private void FindFrozen(BallDescriptor ball)
+  private void FindLocked(BallDescriptor ball)
   {
     if (ball.IsLocked)
     {
@@ -152,7 +152,7 @@ public class ButtonBomb : PushButton
       }
     }
   }
-  private void DoFireEffect(BallDescriptor ball)
+  private void DoBombEffect(BallDescriptor ball)
   {
     if (!DropController.Instance.IsBallOkToZap(ball)) { return; }
 
@@ -164,7 +164,7 @@ public class ButtonBomb : PushButton
     explosionPoint = ball.gameObject.transform.position;
     explosionPoint.z = -1f;
     Utils.InstantiateAsChild(largeFlame, explosionPoint, BallRenderer.Instance.gameObject);
-    BallRenderer.Instance.EnumActiveBalls(FindFrozen);
+    BallRenderer.Instance.EnumActiveBalls(FindLocked);
     BallRenderer.Instance.EnumActiveBalls(DoExplosion);
     MeltThisBall(ball);
     item.PurchaseItem();

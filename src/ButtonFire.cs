@@ -95,14 +95,14 @@ public class ButtonFire : PushButton
 
   private void DoFrozenSearch(BallDescriptor ball)
   {
-    Vector3 madPos = ball.transform.position;
+    Vector3 centerPos = ball.transform.position;
     for (int i = 0; i < totalballs; ++i)
     {
       if (balls[i].Searched)
       {
         continue;
       }
-      if ((balls[i].transform.position - madPos).magnitude < bombRange)
+      if ((balls[i].transform.position - centerPos).magnitude < bombRange)
       {
         Utils.Log("Melting " + balls[i].gameObject.name + " at " + Time.timeSinceLevelLoad);
         MeltThisBall(balls[i]);
