@@ -24,7 +24,7 @@ public class BallTracker
   /// Total number of collisions
   private int             totalCollisions;
   const int               c_MaxBalls = 50;
-  const int               c_CollisonListSize = 2 * c_MaxBalls;
+  const int               c_CollisionListSize = 2 * c_MaxBalls;
 
   private BallDescriptor[] mergeBalls;
 
@@ -47,7 +47,7 @@ public class BallTracker
   {
     balls = new BallDescriptor[c_MaxBalls];
     mergeBalls = new BallDescriptor[2 * c_MaxBalls];
-    collisionList = new BallDescriptor[c_CollisonListSize];
+    collisionList = new BallDescriptor[c_CollisionListSize];
   }
 
   public BallDescriptor[] CollisionList
