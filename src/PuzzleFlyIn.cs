@@ -23,13 +23,13 @@ public class PuzzleFlyIn : BSplineObject {
 		
 		// need control 1, near dest 
 		// need control 2, near dest
-		Vector3 [] left = { start, middle, destination, destination };
-		left[0].z = -20.0f;
-		left[1].z = -20.0f;
-		left[2].z = -20.0f;
-		left[3]	  =	left[2];	
+		Vector3 [] points = { start, middle, destination, destination };
+		points[0].z = -20.0f;
+		points[1].z = -20.0f;
+		points[2].z = -20.0f;
+		points[3]	  =	points[2];	
 	
-		BuildSpline( left );
+		BuildSpline( points );
 		
 		gameObject.SetActive( true );
 		animateTime = new Timers.Interval( interval );
