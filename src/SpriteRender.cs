@@ -105,7 +105,7 @@ public class SpriteRender : MonoBehaviour {
 		float txV = srcRect.height / height;
 
 		// calculate tile index given frame and animation strip size
-		int tilingV = (int)(frame / width);
+		int tilingV = frame / width;
 		int tilingU = frame - (tilingV * width);
 		// convert to UV values for Mesh
 		float u = srcRect.xMin + (tilingU * txU);
