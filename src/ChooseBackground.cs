@@ -32,8 +32,7 @@ public class ChooseBackground : MonoBehaviour
 
 	void Start ()
     {
-        int nIndex = GameDB.Instance.GetPuzzleImageIndex;
-        SelectBackground(nIndex);
+        SelectBackground(GameDB.Instance.GetPuzzleImageIndex);
     }
 
     void Update ()
