@@ -5,15 +5,15 @@ public class MSA_Callback : MultiStateAnimation.AnimationState
     public MSA_Callback(EventCallback callback, object data) : base()
     {
         this.callback = callback;
-        obj = data;
+        this.data = data;
     }
 
     public override void BeginAnimation()
     {
-        callback(obj);
+        callback(data);
         base.BeginAnimation();
     }
 
-    private object obj;
+    private object data;
     private EventCallback callback;
 }
