@@ -51,9 +51,9 @@ public class ProgressBarMesh : SpriteRender
 				0.0f, -0.5f, endPieceWidth*firstT,	0.5f, 0.0f,
 				ref firstRect );
 			
-			float n = 1.0f - (endPieceWidth*2.0f);
+			float middleWidth = 1.0f - (endPieceWidth*2.0f);
 			
-			float  middleT = (progress - endPieceWidth ) /n;
+			float  middleT = (progress - endPieceWidth ) /middleWidth;
 			
 			if( middleT > 0)
 			{			
@@ -62,20 +62,20 @@ public class ProgressBarMesh : SpriteRender
 				
 				
 				AddSprite(				
-					endPieceWidth, -0.5f, endPieceWidth + n*middleT,	0.5f, 0.0f,
+					endPieceWidth, -0.5f, endPieceWidth + middleWidth*middleT,	0.5f, 0.0f,
 					ref middleRect );
 			}
 			
-			float  lastT = (progress - n - endPieceWidth ) /endPieceWidth;		
+			float  lastT = (progress - middleWidth - endPieceWidth ) /endPieceWidth;		
 			
 			if( lastT > 0)
 			{			
 				if( lastT > 1.0f) lastT = 1.0f;
 				Rect lastRect = new Rect(  1.0f - endPieceUVWidth, 0.0f, endPieceUVWidth , 1.0f );
 				
-				float xx = 1.0f - (endPieceWidth );
+				float lastX = 1.0f - (endPieceWidth );
 				AddSprite(				
-					xx, -0.5f, xx+endPieceWidth*lastT,	0.5f, 0.0f,
+					lastX, -0.5f, lastX+endPieceWidth*lastT,	0.5f, 0.0f,
 					ref lastRect );
 			}
 		}
