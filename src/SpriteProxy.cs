@@ -83,7 +83,7 @@ public class SpriteProxy : MonoBehaviour
             mesh = new Mesh();
 
             // Set up vertices (geometry)
-            Vector3[] v = new Vector3[4]
+            Vector3[] vertices = new Vector3[4]
             {
                 new Vector3(-0.5f,  -0.5f,  0f),
                 new Vector3(0.5f,  -0.5f,  0f),
@@ -101,7 +101,7 @@ public class SpriteProxy : MonoBehaviour
             };
 
             // Set up triangles (index to vertices, uvs)
-            int[] t = new int[6]
+            int[] triangles = new int[6]
             {
                 1,
                 0,
@@ -112,7 +112,7 @@ public class SpriteProxy : MonoBehaviour
             };
 
             // Set up normals
-            Vector3[] n = new Vector3[4]
+            Vector3[] normals = new Vector3[4]
             {
                 Vector3.forward,
                 Vector3.forward,
@@ -120,10 +120,10 @@ public class SpriteProxy : MonoBehaviour
                 Vector3.forward
             };
 
-            mesh.vertices = v;
-            mesh.normals = n;
+            mesh.vertices = vertices;
+            mesh.normals = normals;
             mesh.uv = uv;
-            mesh.triangles = t;
+            mesh.triangles = triangles;
             mesh.RecalculateBounds();
         }
 
