@@ -32,10 +32,10 @@ public class LightningBlast : SpriteRender
 		return resultIndex;
 	}
 	
-	public void BeginBlast( BallRenderer.BallType ball )
+	public void BeginBlast( BallRenderer.BallType ballType )
 	{
 		Vector3 position = PowerArea.Instance.LightningPosition;
-		ballList = BallRenderer.Instance.GetAllBallsOfType( ball );
+		ballList = BallRenderer.Instance.GetAllBallsOfType( ballType );
 		hitList = new bool[ ballList.Length ];
 		ballPos = new Vector3[ ballList.Length ];
 		

@@ -71,9 +71,9 @@ public class LightningEffect : LightningAtlas
 		count++;
 	}
 	
-	public void ZapBall( BallDescriptor ball1 )
+	public void ZapBall( BallDescriptor ball )
 	{
-		if( ball1 == null )
+		if( ball == null )
 			return;
 		
 		for( int i=0; i<ballList.Count; i++ )
@@ -81,11 +81,11 @@ public class LightningEffect : LightningAtlas
 			if( ballList[ i ] == null )
 				continue;
 			
-			if( ballList[ i ].ballIndex == ball1.ballIndex )
+			if( ballList[ i ].ballIndex == ball.ballIndex )
 				return;
 		}
 		
-		ballList.Add( ball1 );
+		ballList.Add( ball );
 	}
 	
 	public void RemoveBall( BallDescriptor ball )
