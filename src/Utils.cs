@@ -82,12 +82,12 @@ public class Utils
         {
             //Set a minimum dpi so we don't pick up docked / external devices as phones
 
-            float num1 = 72f;
+            float minDpi = 72f;
 
-            float num2 = (float)Screen.width / Mathf.Max(num1, Screen.dpi);
-            float num3 = (float)Screen.height / Mathf.Max(num1, Screen.dpi);
+            float widthInches = Screen.width / Mathf.Max(minDpi, Screen.dpi);
+            float heightInches = Screen.height / Mathf.Max(minDpi, Screen.dpi);
          
-            return Mathf.Sqrt(num2 * num2 + num3 * num3);
+            return Mathf.Sqrt(widthInches * widthInches + heightInches * heightInches);
         }
     }
 
