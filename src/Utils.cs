@@ -95,8 +95,7 @@ public class Utils
     {
         get
         {
-            Vector3 pos = Input.mousePosition;
-            return pos;
+            return Input.mousePosition;
         }
     }
 
@@ -187,9 +186,7 @@ public class Utils
         {
             Vector3 pos = MouseWorldPos;
 
-            Vector3 localPos = pos - guiCamera.transform.position;
-
-            return localPos;
+            return pos - guiCamera.transform.position;
         }
     }
 
@@ -334,8 +331,7 @@ public class Utils
             if (mobileDisplay.HasValue)
                 return mobileDisplay.Value;
 
-            RuntimePlatform platform = Platform;
-            switch (platform)
+            switch (Platform)
             {
                 case RuntimePlatform.OSXPlayer:
                 case RuntimePlatform.WindowsPlayer:
@@ -854,9 +850,7 @@ public class Utils
     {
         get
         {
-            RuntimePlatform platform = Application.platform;
-
-            return platform;
+            return Application.platform;
         }
     }
 
