@@ -745,16 +745,13 @@ public class Utils
     private static DateTime baselineDate;
     public static DateTime IntToDateTime(int dt)
     {
-        long l = dt;
-
         baselineDate = new DateTime(2013, 10, 18);
-        return new DateTime(baselineDate.Ticks + l * TimeSpan.TicksPerSecond);
+        return new DateTime(baselineDate.Ticks + dt * TimeSpan.TicksPerSecond);
     }
 
     public static TimeSpan IntToTimeSpan(int dt)
     {
-        long l = dt;
-        return new TimeSpan(l * TimeSpan.TicksPerSecond);
+        return new TimeSpan(dt * TimeSpan.TicksPerSecond);
     }
 
     public static int DateToInt()
@@ -784,7 +781,6 @@ public class Utils
     public static bool AnimateToPoint(Vector3 current, Vector3 destination, float distancePerSecond, out Vector3 newPos)
     {
         Vector3 next = destination - current;
-        Vector3 n = next;
 
         //Animate towards new location
         float mov = distancePerSecond * Time.deltaTime;
@@ -794,17 +790,16 @@ public class Utils
             return false;
         }
 
-        n.Normalize();
-        n *= mov;
+        next.Normalize();
+        next *= mov;
 
-        newPos = current + n;
+        newPos = current + next;
         return true;
     }
 
     public static Vector3 AnimateToPoint(Vector3 current, Vector3 destination, float distancePerSecond)
     {
         Vector3 next = destination - current;
-        Vector3 n = next;
 
         //Animate towards new location
         float mov = distancePerSecond * Time.deltaTime;
@@ -813,10 +808,10 @@ public class Utils
             return destination;
         }
 
-        n.Normalize();
-        n *= mov;
+        next.Normalize();
+        next *= mov;
 
-        return current + n;
+        return current + next;
     }
 
     public static Vector3 AnimateLookAtPoint(Vector3 currentCameraPos, ref Vector3 current, Vector3 destination, float distancePerSecond, float maxAngleCos)
