@@ -713,11 +713,11 @@ public class Utils
         Debug.LogError(formattedString);
     }
 
-    public static void Assert(bool f, string s)
+    public static void Assert(bool condition, string message)
     {
-        if (!f)
+        if (!condition)
         {
-            Utils.LogError("ASSERT: " + s);
+            Utils.LogError("ASSERT: " + message);
             if (loggingEnabled && IsUnityEditor)
                 Debug.Break();
         }
