@@ -490,15 +490,15 @@ public class Utils
     public static int GetProbabilityIndex(int[] probability)
 	{
 		int total = 0;
-		int num = probability.Length;
-		for (int i = 0; i < num; i++)
+		int count = probability.Length;
+		for (int i = 0; i < count; i++)
 		{
 			total += probability[i];
 		}
 		
 		int val = UnityEngine.Random.Range(0, total);
 		
-		for (int j = 0;j < num;j++)
+		for (int j = 0;j < count;j++)
 		{
 			val -= probability[j];
 			if (val < 0)
@@ -851,10 +851,10 @@ public class Utils
 
     public static object ReflectedCall(string baseClass, string method, object[] args = null)
     {
-        Type[] assembly = Assembly.GetExecutingAssembly().GetTypes();
+        Type[] types = Assembly.GetExecutingAssembly().GetTypes();
         Type baseType = Type.GetType(baseClass);
 
-        foreach (Type t in assembly)
+        foreach (Type t in types)
         {
             if (!t.IsSubclassOf(baseType))
                 continue;
