@@ -207,7 +207,7 @@ public class Database
 			return (float)value;
 
 		value = GetValue(key, EntryType.Int);
-		return value != null ? (float)(int)value : def;
+		return value != null ? (int)value : def;
 	}
 
 	public bool GetBoolValue(string key, bool def)

@@ -43,7 +43,7 @@ using UnityEngine;
 
 	public int Range( int start, int end )
 	{
-		return (int)Mathf.Lerp( (float)start, (float)end, Random );
+		return (int)Mathf.Lerp( start, end, Random );
 	}
 
 	// This is the initialisation routine for the marsaglia generator

@@ -558,8 +558,8 @@ public class Utils
                 if ((Application.isEditor) &&
                     (!hdDisplay.Value))
                 {
-                    int width = (int)(((float)Screen.width) / ((float)Screen.height) * 10);
-                    int height = (int)(((float)Screen.height) / ((float)Screen.width) * 10);
+                    int width = (int)(((float)Screen.width) / Screen.height * 10);
+                    int height = (int)(((float)Screen.height) / Screen.width * 10);
                     if ((width == 13) ||
                         (height == 13))
                     {
