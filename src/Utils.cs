@@ -82,12 +82,12 @@ public class Utils
         {
             //Set a minimum dpi so we don't pick up docked / external devices as phones
 
-            float num1 = 72f;
+            float minDpi = 72f;
 
-            float num2 = (float)Screen.width / Mathf.Max(num1, Screen.dpi);
-            float num3 = (float)Screen.height / Mathf.Max(num1, Screen.dpi);
+            float widthInches = Screen.width / Mathf.Max(minDpi, Screen.dpi);
+            float heightInches = Screen.height / Mathf.Max(minDpi, Screen.dpi);
          
-            return Mathf.Sqrt(num2 * num2 + num3 * num3);
+            return Mathf.Sqrt(widthInches * widthInches + heightInches * heightInches);
         }
     }
 
@@ -95,8 +95,7 @@ public class Utils
     {
         get
         {
-            Vector3 pos = Input.mousePosition;
-            return pos;
+            return Input.mousePosition;
         }
     }
 
@@ -187,9 +186,7 @@ public class Utils
         {
             Vector3 pos = MouseWorldPos;
 
-            Vector3 localPos = pos - guiCamera.transform.position;
-
-            return localPos;
+            return pos - guiCamera.transform.position;
         }
     }
 
@@ -334,8 +331,7 @@ public class Utils
             if (mobileDisplay.HasValue)
                 return mobileDisplay.Value;
 
-            RuntimePlatform platform = Platform;
-            switch (platform)
+            switch (Platform)
             {
                 case RuntimePlatform.OSXPlayer:
                 case RuntimePlatform.WindowsPlayer:
@@ -494,15 +490,15 @@ public class Utils
     public static int GetProbabilityIndex(int[] probability)
 	{
 		int total = 0;
-		int num = probability.Length;
-		for (int i = 0; i < num; i++)
+		int count = probability.Length;
+		for (int i = 0; i < count; i++)
 		{
 			total += probability[i];
 		}
 		
 		int val = UnityEngine.Random.Range(0, total);
 		
-		for (int j = 0;j < num;j++)
+		for (int j = 0;j < count;j++)
 		{
 			val -= probability[j];
 			if (val < 0)
@@ -562,8 +558,8 @@ public class Utils
                 if ((Application.isEditor) &&
                     (!hdDisplay.Value))
                 {
-                    int width = (int)(((float)Screen.width) / ((float)Screen.height) * 10);
-                    int height = (int)(((float)Screen.height) / ((float)Screen.width) * 10);
+                    int width = (int)(((float)Screen.width) / Screen.height * 10);
+                    int height = (int)(((float)Screen.height) / Screen.width * 10);
                     if ((width == 13) ||
                         (height == 13))
                     {
@@ -717,11 +713,11 @@ public class Utils
         Debug.LogError(formattedString);
     }
 
-    public static void Assert(bool f, string s)
+    public static void Assert(bool condition, string message)
     {
-        if (!f)
+        if (!condition)
         {
-            Utils.LogError("ASSERT: " + s);
+            Utils.LogError("ASSERT: " + message);
             if (loggingEnabled && IsUnityEditor)
                 Debug.Break();
         }
@@ -749,16 +745,13 @@ public class Utils
     private static DateTime baselineDate;
     public static DateTime IntToDateTime(int dt)
     {
-        long l = dt;
-
         baselineDate = new DateTime(2013, 10, 18);
-        return new DateTime(baselineDate.Ticks + l * TimeSpan.TicksPerSecond);
+        return new DateTime(baselineDate.Ticks + dt * TimeSpan.TicksPerSecond);
     }
 
     public static TimeSpan IntToTimeSpan(int dt)
     {
-        long l = dt;
-        return new TimeSpan(l * TimeSpan.TicksPerSecond);
+        return new TimeSpan(dt * TimeSpan.TicksPerSecond);
     }
 
     public static int DateToInt()
@@ -788,7 +781,6 @@ public class Utils
     public static bool AnimateToPoint(Vector3 current, Vector3 destination, float distancePerSecond, out Vector3 newPos)
     {
         Vector3 next = destination - current;
-        Vector3 n = next;
 
         //Animate towards new location
         float mov = distancePerSecond * Time.deltaTime;
@@ -798,17 +790,16 @@ public class Utils
             return false;
         }
 
-        n.Normalize();
-        n *= mov;
+        next.Normalize();
+        next *= mov;
 
-        newPos = current + n;
+        newPos = current + next;
         return true;
     }
 
     public static Vector3 AnimateToPoint(Vector3 current, Vector3 destination, float distancePerSecond)
     {
         Vector3 next = destination - current;
-        Vector3 n = next;
 
         //Animate towards new location
         float mov = distancePerSecond * Time.deltaTime;
@@ -817,10 +808,10 @@ public class Utils
             return destination;
         }
 
-        n.Normalize();
-        n *= mov;
+        next.Normalize();
+        next *= mov;
 
-        return current + n;
+        return current + next;
     }
 
     public static Vector3 AnimateLookAtPoint(Vector3 currentCameraPos, ref Vector3 current, Vector3 destination, float distancePerSecond, float maxAngleCos)
@@ -854,18 +845,16 @@ public class Utils
     {
         get
         {
-            RuntimePlatform platform = Application.platform;
-
-            return platform;
+            return Application.platform;
         }
     }
 
     public static object ReflectedCall(string baseClass, string method, object[] args = null)
     {
-        Type[] assembly = Assembly.GetExecutingAssembly().GetTypes();
+        Type[] types = Assembly.GetExecutingAssembly().GetTypes();
         Type baseType = Type.GetType(baseClass);
 
-        foreach (Type t in assembly)
+        foreach (Type t in types)
         {
             if (!t.IsSubclassOf(baseType))
                 continue;
