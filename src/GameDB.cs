@@ -769,7 +769,7 @@ public class GameDB : MonoBehaviour
 				return 60;
 			
 			if(CurrentLevelIndexAbsolute > 20 && ApplicationState.IsFreeToPlay)
-				return (int)((float)currentLevelDB.GetIntValue(c_LevelTime, 240) * 0.9f);
+				return (int)(currentLevelDB.GetIntValue(c_LevelTime, 240) * 0.9f);
 			
 			return currentLevelDB.GetIntValue(c_LevelTime, 240); 
 		}
@@ -790,9 +790,9 @@ public class GameDB : MonoBehaviour
 			}
 		
 			int gamesPlayed = BRAVONORStats.GamesPlayed;
-			float diff = Mathf.Max(1.0f, (float)gamesPlayed * 0.015f);
+			float diff = Mathf.Max(1.0f, gamesPlayed * 0.015f);
 			
-			return Mathf.Min(50, (int)((Mathf.Max(10, (int)((float)CurrentLevelIndexAbsolute * 0.67f))) * diff));
+			return Mathf.Min(50, (int)((Mathf.Max(10, (int)(CurrentLevelIndexAbsolute * 0.67f))) * diff));
 		}
 	}
 	

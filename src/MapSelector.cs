@@ -444,7 +444,7 @@ public class MapSelector : MonoBehaviour
 	
 	void MoveMap(bool set)
 	{
-		float mapPos = (float)mapIndex * mapSpacing;
+		float mapPos = mapIndex * mapSpacing;
 		Vector3 selectedPosition = new Vector3(-mapPos, 0.0f, 0.0f);
 		for (int i = 0; i < maps.Length; ++i) {		
 			if (maps[i] == null) {

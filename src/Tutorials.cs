@@ -51,7 +51,7 @@ public class BRAVONORTutorials : MonoBehaviour
 		tutorialUseBomb = TutorialManager.Instance.AddTutorialItem( new BRAVONORTutBomb("tutorialBomb", null, useBombImage, ArrowPoint.TargetLocation.Bomb) );
 		tutorialUseFire = TutorialManager.Instance.AddTutorialItem( new BRAVONORTutFire("tutorialFire", null, useFireImage, ArrowPoint.TargetLocation.Fire) );
 
-		(Instance.tutorialShowCoins as BRAVONORTutCoins).IsOkToShow = false;
+		Instance.tutorialShowCoins.IsOkToShow = false;
 	}
 
 
