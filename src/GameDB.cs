@@ -842,9 +842,7 @@ public class GameDB : MonoBehaviour
 		currentPuzzleDB = dqp.GetSubDB(index); //levels in level
 		Utils.Assert(currentPuzzleDB != null, "Unable to locate difficulty level database " + index);
 	
-		int num = currentPuzzleDB.NumSubDB;
-	
-		currentLevelDB = currentPuzzleDB.GetSubDB(UnityEngine.Random.Range(0, num));
+		currentLevelDB = currentPuzzleDB.GetSubDB(UnityEngine.Random.Range(0, currentPuzzleDB.NumSubDB));
 	
 		isFreestyle = true;
 		freestyleIndex = index;
@@ -1280,8 +1278,7 @@ public class GameDB : MonoBehaviour
 			userDB.SetBoolValue(LevelDBName + c_LevelPlayed, value);
 			
 			// Go to the next level
-			int absIndex = CurrentLevelIndexAbsolute;
-			NextLevelIndex = absIndex + 1;
+			NextLevelIndex = CurrentLevelIndexAbsolute + 1;
 			
 			GameState.Instance.MoveCharacterPieces = true;
 			dbDirty = true;

@@ -320,8 +320,7 @@ public class MapSelector : MonoBehaviour
 		if (walk) {
 			if (!moveMonk.IsDone) {
 				Vector3 pos = moveMonk.GetValue(moveMonk.T);
-				Vector3 monkPos = pos + monkWalkOffset;
-				monkWalkObject.transform.position = monkPos;
+				monkWalkObject.transform.position = pos + monkWalkOffset;
 				
 				if (movingforward) {
 					springIndex = startIndex + moveMonk.Index(moveMonk.T);

@@ -38,8 +38,7 @@ public class SteppingStone : PushButton
 			}
 		}
 		
-		Vector3 scale = new Vector3(70.0f, 40.0f, 1.0f);
-		transform.localScale = scale;
+		transform.localScale = new Vector3(70.0f, 40.0f, 1.0f);
 		InitializeButtonState();
 	}
 	
