@@ -835,11 +835,11 @@ public class GameDB : MonoBehaviour
 	
 	public void SetFreestylePlay(int index)
 	{
-		Database dqp = QuickPlayDatabase.DB;
+		Database quickPlayDB = QuickPlayDatabase.DB;
 	
-		Utils.Assert(dqp != null, "Unable to locate freestyle database");
+		Utils.Assert(quickPlayDB != null, "Unable to locate freestyle database");
 	
-		currentPuzzleDB = dqp.GetSubDB(index); //levels in level
+		currentPuzzleDB = quickPlayDB.GetSubDB(index); //levels in level
 		Utils.Assert(currentPuzzleDB != null, "Unable to locate difficulty level database " + index);
 	
 		currentLevelDB = currentPuzzleDB.GetSubDB(UnityEngine.Random.Range(0, currentPuzzleDB.NumSubDB));
@@ -1320,7 +1320,7 @@ public class GameDB : MonoBehaviour
 		}
 	}
 	
-	void OnApplicationPause(bool focus)
+	void OnApplicationPause(bool paused)
 	{
 		SaveDatabase();
 		GameSaver.Instance.Flush();

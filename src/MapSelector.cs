@@ -179,8 +179,8 @@ public class MapSelector : MonoBehaviour
 
 	public void CenterMap() {		
 		
-		Vector3 d = monkWalkObject.transform.position;
-		Vector3 cp = mapCenterObject.transform.position;
+		Vector3 monkPos = monkWalkObject.transform.position;
+		Vector3 centerPos = mapCenterObject.transform.position;
 		
 		if (resetDrag) {
 			dragOffset = dragOffset * 0.995f;
@@ -190,7 +190,7 @@ public class MapSelector : MonoBehaviour
 			}
 		}
 		
-		Vector3 delta = (d - cp); 
+		Vector3 delta = (monkPos - centerPos); 
 		Vector3 pos = transform.position - delta;
 		pos.z = 40.0f;
 		pos += dragOffset;

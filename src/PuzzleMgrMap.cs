@@ -14,10 +14,10 @@ public class PuzzleMgrMap : MonoBehaviour
     public Color highlightColor = Color.yellow;
     public void SetupPuzzleImage()
     {
-        PuzzleStarCounter pstar = FindObjectOfType(typeof(PuzzleStarCounter)) as PuzzleStarCounter;
-        if (pstar != null)
+        PuzzleStarCounter starCounter = FindObjectOfType(typeof(PuzzleStarCounter)) as PuzzleStarCounter;
+        if (starCounter != null)
         {
-            pstar.UpdateStars();
+            starCounter.UpdateStars();
         }
         BallRenderer ballrender = FindObjectOfType(typeof(BallRenderer)) as BallRenderer;
         for (int i = 0; i < pieces.Length; ++i)
