@@ -38,7 +38,7 @@ public class MissionAnimations : MonoBehaviour
 	{
 		int destination = (int)data;
 		
-		MissionViewer v = missions[ destination ];
+		MissionViewer completedViewer = missions[ destination ];
 		int i = destination;
 		
 		for( ; i < missions.Length-1; i++ )
@@ -46,7 +46,7 @@ public class MissionAnimations : MonoBehaviour
 			missions[ i ] = missions[ i + 1 ];
 		}
 		
-		missions[ missions.Length-1 ] = v;
+		missions[ missions.Length-1 ] = completedViewer;
 		
 		for( i = 0; i < missions.Length; i++ )
 			missions[ i ].missionID = i;

@@ -28,17 +28,17 @@ public class ScoresheetMissions : MonoBehaviour
     }
 
 	private void AddCoins( object o ){
-		int num = (int)o;
-		GameState.Coins += num;
-		LevelState.Instance.CoinBonus += num;
-		LevelState.Instance.CoinsEarned += num;
+		int coins = (int)o;
+		GameState.Coins += coins;
+		LevelState.Instance.CoinBonus += coins;
+		LevelState.Instance.CoinsEarned += coins;
 		coinCounter.RebuildText();
-		Statistics.Instance.Incr("CoinsCollected",num);		
-		BRAVONORMissions.Collect1000Coins.ProgressCount+=num;
-		BRAVONORMissions.Collect100CoinsInGame.ProgressCount+=num;
-		BRAVONORMissions.Collect200Coins.ProgressCount+=num;
-		BRAVONORMissions.Collect500Coins.ProgressCount+=num;
-		BRAVONORMissions.Collect50CoinsInGame.ProgressCount+=num;
+		Statistics.Instance.Incr("CoinsCollected",coins);		
+		BRAVONORMissions.Collect1000Coins.ProgressCount+=coins;
+		BRAVONORMissions.Collect100CoinsInGame.ProgressCount+=coins;
+		BRAVONORMissions.Collect200Coins.ProgressCount+=coins;
+		BRAVONORMissions.Collect500Coins.ProgressCount+=coins;
+		BRAVONORMissions.Collect50CoinsInGame.ProgressCount+=coins;
 	}
 	
 	private void SwapMissions( object o ){

@@ -138,8 +138,8 @@ public class StatsList : MonoBehaviour
             while (str.Length > 0)
             {
                 
-                int num = str.IndexOf("\r");
-                string substring = (num >= 0 ? str.Substring(0, num) : str);
+                int lineBreak = str.IndexOf("\r");
+                string substring = (lineBreak >= 0 ? str.Substring(0, lineBreak) : str);
 
                 if (substring == "<banner>")
                 {
@@ -159,13 +159,13 @@ public class StatsList : MonoBehaviour
                     AddText(substring);
                 }
 
-                if (num >= 0)
+                if (lineBreak >= 0)
                 {
-                    str = str.Substring(num + 1);
-                    num = str.IndexOf("\n");
-                    if (num == 0)
+                    str = str.Substring(lineBreak + 1);
+                    lineBreak = str.IndexOf("\n");
+                    if (lineBreak == 0)
                     {
-                        str = str.Substring(num + 1);
+                        str = str.Substring(lineBreak + 1);
                     }
                 }
                 else
