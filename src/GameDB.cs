@@ -769,7 +769,7 @@ public class GameDB : MonoBehaviour
 				return 60;
 			
 			if(CurrentLevelIndexAbsolute > 20 && ApplicationState.IsFreeToPlay)
-				return (int)((float)currentLevelDB.GetIntValue(c_LevelTime, 240) * 0.9f);
+				return (int)(currentLevelDB.GetIntValue(c_LevelTime, 240) * 0.9f);
 			
 			return currentLevelDB.GetIntValue(c_LevelTime, 240); 
 		}
@@ -790,9 +790,9 @@ public class GameDB : MonoBehaviour
 			}
 		
 			int gamesPlayed = BRAVONORStats.GamesPlayed;
-			float diff = Mathf.Max(1.0f, (float)gamesPlayed * 0.015f);
+			float diff = Mathf.Max(1.0f, gamesPlayed * 0.015f);
 			
-			return Mathf.Min(50, (int)((Mathf.Max(10, (int)((float)CurrentLevelIndexAbsolute * 0.67f))) * diff));
+			return Mathf.Min(50, (int)((Mathf.Max(10, (int)(CurrentLevelIndexAbsolute * 0.67f))) * diff));
 		}
 	}
 	
@@ -835,16 +835,14 @@ public class GameDB : MonoBehaviour
 	
 	public void SetFreestylePlay(int index)
 	{
-		Database dqp = QuickPlayDatabase.DB;
+		Database quickPlayDB = QuickPlayDatabase.DB;
 	
-		Utils.Assert(dqp != null, "Unable to locate freestyle database");
+		Utils.Assert(quickPlayDB != null, "Unable to locate freestyle database");
 	
-		currentPuzzleDB = dqp.GetSubDB(index); //levels in level
+		currentPuzzleDB = quickPlayDB.GetSubDB(index); //levels in level
 		Utils.Assert(currentPuzzleDB != null, "Unable to locate difficulty level database " + index);
 	
-		int num = currentPuzzleDB.NumSubDB;
-	
-		currentLevelDB = currentPuzzleDB.GetSubDB(UnityEngine.Random.Range(0, num));
+		currentLevelDB = currentPuzzleDB.GetSubDB(UnityEngine.Random.Range(0, currentPuzzleDB.NumSubDB));
 	
 		isFreestyle = true;
 		freestyleIndex = index;
@@ -1280,8 +1278,7 @@ public class GameDB : MonoBehaviour
 			userDB.SetBoolValue(LevelDBName + c_LevelPlayed, value);
 			
 			// Go to the next level
-			int absIndex = CurrentLevelIndexAbsolute;
-			NextLevelIndex = absIndex + 1;
+			NextLevelIndex = CurrentLevelIndexAbsolute + 1;
 			
 			GameState.Instance.MoveCharacterPieces = true;
 			dbDirty = true;
@@ -1323,7 +1320,7 @@ public class GameDB : MonoBehaviour
 		}
 	}
 	
-	void OnApplicationPause(bool focus)
+	void OnApplicationPause(bool paused)
 	{
 		SaveDatabase();
 		GameSaver.Instance.Flush();

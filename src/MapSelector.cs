@@ -179,8 +179,8 @@ public class MapSelector : MonoBehaviour
 
 	public void CenterMap() {		
 		
-		Vector3 d = monkWalkObject.transform.position;
-		Vector3 cp = mapCenterObject.transform.position;
+		Vector3 monkPos = monkWalkObject.transform.position;
+		Vector3 centerPos = mapCenterObject.transform.position;
 		
 		if (resetDrag) {
 			dragOffset = dragOffset * 0.995f;
@@ -190,7 +190,7 @@ public class MapSelector : MonoBehaviour
 			}
 		}
 		
-		Vector3 delta = (d - cp); 
+		Vector3 delta = (monkPos - centerPos); 
 		Vector3 pos = transform.position - delta;
 		pos.z = 40.0f;
 		pos += dragOffset;
@@ -320,8 +320,7 @@ public class MapSelector : MonoBehaviour
 		if (walk) {
 			if (!moveMonk.IsDone) {
 				Vector3 pos = moveMonk.GetValue(moveMonk.T);
-				Vector3 monkPos = pos + monkWalkOffset;
-				monkWalkObject.transform.position = monkPos;
+				monkWalkObject.transform.position = pos + monkWalkOffset;
 				
 				if (movingforward) {
 					springIndex = startIndex + moveMonk.Index(moveMonk.T);
@@ -444,7 +443,7 @@ public class MapSelector : MonoBehaviour
 	
 	void MoveMap(bool set)
 	{
-		float mapPos = (float)mapIndex * mapSpacing;
+		float mapPos = mapIndex * mapSpacing;
 		Vector3 selectedPosition = new Vector3(-mapPos, 0.0f, 0.0f);
 		for (int i = 0; i < maps.Length; ++i) {		
 			if (maps[i] == null) {
