@@ -5,7 +5,7 @@ public class UpdateScoreWin : MonoBehaviour
 	public bool best;
 	public bool average = false;
 		
-	Localize.SupportedLanguages currentLanguage = 0;
+	Localize.SupportedLanguages currentLanguage = Localize.SupportedLanguages.Undefined;
 	
 	// Use this for initialization
 	void Start () {
