@@ -37,7 +37,7 @@ public class LocalizeButton : MonoBehaviour
 				if (normalizePosition)
 				{
 					text.gameObject.transform.localScale = new Vector3(0.001450f, 0.005500f, 1.0f);
-					text.gameObject.transform.localPosition = new Vector3(-0.002300f, -0.002800f, -1.000000f);;
+					text.gameObject.transform.localPosition = new Vector3(-0.002300f, -0.002800f, -1.000000f);
 				}
 				
 				localizeText = (LocalizeText) text.gameObject.AddComponent(typeof(LocalizeText));
