@@ -89,7 +89,7 @@ public class PrefabInit : MonoBehaviour
     {
 		get 
 		{
-			return Mathf.Clamp01((float)currentPrefab / (float)prefabList.Count);
+			return Mathf.Clamp01((float)currentPrefab / prefabList.Count);
 		}
     }
 
