@@ -49,7 +49,7 @@ public class TrackableInt : Trackables<int>
 
 public class TrackableFloat : Trackables<float>
 {
-	public TrackableFloat( float i ) : base(i) { }
+	public TrackableFloat( float f ) : base(f) { }
 	public TrackableFloat() : base() { }
 }
 
