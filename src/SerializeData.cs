@@ -20,13 +20,13 @@ public class SerializeData
 
 	public int GetNumItems()
 	{
-		int i = 0;
+		int count = 0;
 		for( int j = 0; j < sb.Length; j++ )
 			if( sb[j] == escape )
 				j++;
 			else if( sb[j] == separator )
-				i++;
-		return i;
+				count++;
+		return count;
 	}
 
 	public int len()
@@ -52,14 +52,14 @@ public class SerializeData
 
 	public int GetInt()
 	{
-		int l = len();
+		int length = len();
 		int start = index;
-		index += l;
+		index += length;
 		index++;
 		
 		try
 		{
-			return System.Convert.ToInt32( sb.ToString( start, l ) );
+			return System.Convert.ToInt32( sb.ToString( start, length ) );
 		}
 		catch { }
 		return 0;
@@ -67,14 +67,14 @@ public class SerializeData
 
 	public float GetFloat()
 	{
-		int l = len();
+		int length = len();
 		int start = index;
-		index += l;
+		index += length;
 		index++;
 
 		try
 		{
-			return (float)System.Convert.ToDouble(  sb.ToString( start, l ) );
+			return (float)System.Convert.ToDouble(  sb.ToString( start, length ) );
 		}
 		catch { }
 		return 0;
@@ -89,12 +89,12 @@ public class SerializeData
 
 	public string GetString()
 	{
-		int l = len();
+		int length = len();
 		int start = index;
-		index += l;
+		index += length;
 		index++;
 
-		return sb.ToString( start, l ).Replace( escape.ToString() + separator, separator.ToString() ).Replace( escape.ToString() + escape, escape.ToString() );
+		return sb.ToString( start, length ).Replace( escape.ToString() + separator, separator.ToString() ).Replace( escape.ToString() + escape, escape.ToString() );
 	}
 
 	public bool HasData
